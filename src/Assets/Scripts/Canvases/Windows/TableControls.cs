@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class TableControls : MonoBehaviour {
+	
+    public TableControls() {
+	}
+
+	private void AnimationDone() {
+        GetComponent<Animator>().SetBool("comeIn", false);
+	}
+}

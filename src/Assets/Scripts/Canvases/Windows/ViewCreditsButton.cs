@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ViewCreditsButton : MonoBehaviour {
+
+    public ViewCreditsButton() {
+	}
+
+    public void ViewCredits() {
+        LevelManager.Instance.LoadGameCredits();
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+using UnityEngine;
+
+public enum EventCondition {
+    NONE, HAS_RANDAL_EPIC_ITEM, HAS_RANDAL_LEGENDARY_ITEM, HAS_RANDAL_MYTHIC_ITEM, HAS_CLIENT_FAKE_ITEM,
+    BOSS_MUST_BE_IN_JAIL, HAS_POLICE_PATROL, HAS_RANDAL_TURRET, HAS_PC_EXPERTISE_20, HAS_RANDAL_SECRET_DOOR }
+
+public static class EventConditionMethods {
+    
+    public static EventCondition getEventCondition(string effectString) {
+        try {
+            if (!String.IsNullOrEmpty(effectString)) {
+                return (EventCondition) Enum.Parse(typeof(EventCondition), effectString);
+            }
+        } catch (Exception ex) {
+            Debug.LogError("Cannot parse EventEffect " + ex.Message);
+            return EventCondition.NONE;
+        }
+        return EventCondition.NONE;
+    }
+    
+}
