@@ -133,3 +133,9 @@ public static class PCReputationMethods
         return signToUse + signToUse + signToUse;
     }
 }
+
+// Numbered from 1 like the reputation achievements (CRIMINAL = 1 ... RESPECTABLE = 5).
+public enum PCReputation
+{
+    CRIMINAL = 1, DISHONEST, SUSPECT, HONEST, RESPECTABLE
+}

@@ -22,7 +22,7 @@ public static class PositionMethods
         return Position.SUBURB;
     }
 
-    public static string GetLocalizedDescription(Position position)
+    public static string GetLocalizedDescription(this Position position)
     {
         switch (position)
         {
@@ -38,4 +38,9 @@ public static class PositionMethods
 
         return "ERROR";
     }
+}
+
+public enum Position
+{
+    COMMERCIAL_DISTRICT, DOWNTOWN, MAIN_STREET, SUBURB
 }

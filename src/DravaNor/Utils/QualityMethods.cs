@@ -50,3 +50,8 @@ public static class QualityMethods
         throw new UnityEngine.UnityException($"Quality {quality.ToString()} priceModifier not present");
     }
 }
+
+public enum Quality
+{
+    TERRIBLE, BAD, GOOD, VERY_GOOD
+}

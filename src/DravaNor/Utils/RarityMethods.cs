@@ -107,3 +107,8 @@ public static class RarityMethods
         return false;
     }
 }
+
+public enum Rarity
+{
+    COMMON, UNCOMMON, RARE, EPIC, LEGENDARY, MYTHIC
+}

@@ -21,3 +21,9 @@ public static class SexMethods
         return Sex.M;
     }
 }
+
+// Value names are the CSV/database texts parsed by getSex.
+public enum Sex
+{
+    M, F
+}

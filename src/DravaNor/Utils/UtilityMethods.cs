@@ -40,3 +40,8 @@ public static class PCSkillMethods
         throw new UnityEngine.UnityException($"Errore getPCSkillFromName - valore pcSkill {pcSkill} non valido");
     }
 }
+
+public enum PCSkill
+{
+    CHARISMA, COMPETENCE, INSIGHT, LUCK
+}

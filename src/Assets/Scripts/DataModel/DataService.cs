@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using SQLite4Unity3d;
+using SQLite;
 using System.Security.Cryptography;
 using System.IO;
 
@@ -232,7 +232,7 @@ public class DataService {
         allGeneralitySurnamesList = new List<string>();
 
         foreach (Generality generality in allGeneralityList) {
-            if (generality.Sex == Sex.MALE) {
+            if (generality.Sex == Sex.M) {
                 allGeneralityMaleNamesList.Add(generality.Name);
             } else {
                 allGeneralityFemaleNamesList.Add(generality.Name);
@@ -248,7 +248,7 @@ public class DataService {
         if (fixedSex != null) {
             sex = fixedSex;
         } else {
-            sex = Utils.coinToss() ? Sex.MALE : Sex.FEMALE;
+            sex = Utils.coinToss() ? Sex.M : Sex.F;
         }
 
         String name = FindRandomGeneralityNameBySex((Sex)sex);
@@ -263,7 +263,7 @@ public class DataService {
     }
 
     private String FindRandomGeneralityNameBySex(Sex sex) {
-        if (sex == Sex.MALE) {
+        if (sex == Sex.M) {
             return allGeneralityMaleNamesList.ToList().ElementAt(Utils.getRandomIndexForList(allGeneralityMaleNamesList.Count));
         } else {
             return allGeneralityFemaleNamesList.ToList().ElementAt(Utils.getRandomIndexForList(allGeneralityFemaleNamesList.Count));

@@ -2,12 +2,12 @@ using UnityEngine;
 
 public static class TestUtils
 {
-    public static string GetAverageString(long totalSumOfOccurrencies, int totalNumberOfEntries)
+    public static string GetAverageString(this long totalSumOfOccurrencies, int totalNumberOfEntries)
     {
         return string.Empty + GetAverage(totalSumOfOccurrencies, totalNumberOfEntries, true);
     }
 
-    public static float GetAverage(long totalSumOfOccurrencies, int totalNumberOfEntries, bool rounded = false)
+    public static float GetAverage(this long totalSumOfOccurrencies, int totalNumberOfEntries, bool rounded = false)
     {
         if (totalNumberOfEntries == 0)
         {
@@ -24,12 +24,17 @@ public static class TestUtils
         return (float)totalSumOfOccurrencies / totalNumberOfEntries;
     }
 
-    public static string GetPercentage(int occurrencies, int totalNumberOfEntries)
+    public static float GetAverage(this int totalSumOfOccurrencies, int totalNumberOfEntries, bool rounded = false)
+    {
+        return GetAverage((long)totalSumOfOccurrencies, totalNumberOfEntries, rounded);
+    }
+
+    public static string GetPercentage(this int occurrencies, int totalNumberOfEntries)
     {
         return string.Empty + ((float)occurrencies / totalNumberOfEntries * 100) + "%";
     }
 
-    public static string GetPercentage(long occurrencies, long totalNumberOfEntries)
+    public static string GetPercentage(this long occurrencies, long totalNumberOfEntries)
     {
         return string.Empty + ((float)occurrencies / totalNumberOfEntries * 100) + "%";
     }

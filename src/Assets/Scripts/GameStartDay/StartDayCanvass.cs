@@ -1,4 +1,3 @@
-using LANDENO.AnalyticsLib;
 using UnityEngine;
 using UnityEngine.UI;
 

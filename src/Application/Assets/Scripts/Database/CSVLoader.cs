@@ -3,9 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 
 using UnityEngine;
-using UnityEngine.Networking;
 
-using SQLite4Unity3d;
+using SQLite;
 
 public class CSVLoader 
 {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using SQLite4Unity3d;
+using SQLite;
 
 public static class NPCSkillMethods {
 	public static string getDescription(this NPCSkill npcSkill) {
@@ -34,4 +34,8 @@ public static class NPCSkillMethods {
 			return NPCSkill.GREED;
 		}
 	}
+}
+
+public enum NPCSkill {
+	COLLECTOR, COMPETENCE, GREED, IMPATIENCE
 }

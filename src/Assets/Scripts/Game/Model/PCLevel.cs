@@ -73,3 +73,8 @@ public static class PCLevelMethods {
 		return TextManager.ToUpperCaseFirstLetter (nameLevel);
 	}
 }
+
+// Numbered from 1: callers index per-level tables with (int)level - 1 and compare (int)level with level numbers.
+public enum PCLevel {
+	NOVICE = 1, BEGINNER, APPRENTICE, TALENTED, REGULAR, EXPERIENCED, EXPERT, MASTER, GRANDMASTER
+}

@@ -1,7 +1,6 @@
 using Localization;
 using System;
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityEngine.UI;
 
 [Serializable]

@@ -69,7 +69,7 @@ public class GameInfo : MonoBehaviour
         startDayAnimator.SetTrigger("move");
 
         this.taccuinoWindow.SetActive(true);
-        this.taccuinoWindow.GetComponent<TaccuinoWindowCanvas>().Initialize(mode, forInfoButton: true);
+        this.taccuinoWindow.GetComponent<TaccuinoWindowCanvas>().Initialize(mode, playSound: true);
         yield return new WaitForSeconds(0.6f);
         this.taccuinoWindow.GetComponent<TaccuinoWindowCanvas>().TaccuinoGo();
     }

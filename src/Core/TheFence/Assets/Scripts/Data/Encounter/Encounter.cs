@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using SQLite4Unity3d;
+using SQLite;
 using UnityEngine;
 using UnityEngine.UI;
 

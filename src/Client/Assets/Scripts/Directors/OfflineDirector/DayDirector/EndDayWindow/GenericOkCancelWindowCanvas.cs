@@ -44,7 +44,7 @@ public class GenericOkCancelWindowCanvas : MonoBehaviour
                 FindObjectOfType<MainMenuManager>().StartGame(forceNewGame: true);
                 break;
             case SpecificWindowInitialization.GPG_DOWNLOAD_OVERRIDE_LOCAL_SAVE:
-                FindObjectOfType<GPGWindowCanvas>().DownloadFromCloud(ignoreCloudVersionEqualLocal: true);
+                FindObjectOfType<GPGWindowCanvas>().DownloadFromCloud(goAnyway: true);
                 break;
             default:
                 throw new UnityException("SpecificWindowInitialization unknown in GenericOkCancelWindowCanvas!");

@@ -1,0 +1,4 @@
+public enum AuctionType
+{
+    TO_BUY, TO_SELL
+}

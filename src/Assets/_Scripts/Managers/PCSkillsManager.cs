@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class PCSkillsManager : MonoBehaviour
+{
+    // Raises a PC skill by one point for its price (ConfirmSkillIncrementWindowCanvas)
+    public void ExecuteSkillIncrement(PCSkill skill)
+    {
+        Game game = GameManager.Instance.Game;
+        int currentValue = game.Pc.GetPCSkillValue(skill);
+        GameObject window = Instantiate(AssetBundleManager.Instance.GetGenericWindow());
+        if (currentValue >= PCManager.SKILL_MAXIMUM_POINTS)
+        {
+            window.GetComponent<GenericWindow>().PrintOnWindow(TextManager.Warning(), TextManager.MaxPCSkillLevelReached(), false, false);
+            return;
+        }
+
+        PCLevel oldLevel = game.Level;
+        game.Pay(PCManager.Instance.GetSkillIncrementPrice(currentValue));
+        PCManager.Instance.SetSkill(skill, currentValue + 1);
+        window.GetComponent<GenericWindow>().PrintOnWindow(TextManager.CongratsTitle(), TextManager.SkillIncrementSuccess(skill.getLocalizedDescription()), true, game.Level > oldLevel);
+
+        // Level and fame shown on the PC page follow the skills
+        PCInfo pcInfo = FindObjectOfType<PCInfo>();
+        if (pcInfo != null)
+        {
+            pcInfo.SetCurrentLevelSlider();
+        }
+    }
+}

@@ -1,0 +1,4 @@
+public enum WindowAudioType
+{
+    NEGATIVE, NEGATIVE_EVENT, POSITIVE, POSITIVE_EVENT
+}

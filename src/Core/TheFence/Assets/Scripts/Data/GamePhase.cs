@@ -1,0 +1,4 @@
+public enum GamePhase
+{
+    EndDay, MainGame, NULL, StartDay
+}

@@ -1,0 +1,4 @@
+public enum WinCondition
+{
+    CASH, DAYS, LEVEL
+}

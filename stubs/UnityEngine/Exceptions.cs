@@ -1,0 +1,16 @@
+// Stand-ins for UnityEngine.UnityException and UnityEngine.MissingComponentException.
+using System;
+
+namespace UnityEngine
+{
+    public class UnityException : Exception
+    {
+        public UnityException() { }
+        public UnityException(string message) : base(message) { }
+    }
+
+    public class MissingComponentException : Exception
+    {
+        public MissingComponentException(string message) : base(message) { }
+    }
+}
