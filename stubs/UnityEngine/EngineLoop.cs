@@ -287,7 +287,7 @@ namespace UnityEngine
             c.gameObject = go;
             go.components.Add(c);
             Track(c);
-            if (depth < MaxFillDepth) FillBlanks(c, depth);
+            if (depth < MaxFillDepth && !go.destroyed) FillBlanks(c, depth);
             if (go.activeInHierarchy && Alive(c)) Activate(c);
             return c;
         }
