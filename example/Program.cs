@@ -1,7 +1,7 @@
 // The example host: plays Unity's part for Dealer's Life. Arguments: NAME=value (stand-in settings, e.g.
 // UNITY_PLATFORM=Android), Component.field=value (inspector values of the objects the scenes create, e.g.
 // DatabaseManager.generateDatabase=true) and optionally the src/ folder. Then commands from standard input, one a line:
-//   frame [n] | wait <seconds> | call <Component> <method> [args] | add <Component> [field=value ...] | show | quit
+//   frame [n] | wait <seconds> | call [Object/Path/]<Component> <method> [args] | add <Component> [field=value ...] | show | quit
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -47,7 +47,8 @@ public static class Program
             }
             catch (Exception e)
             {
-                if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
+                // an exception of the game's method is logged as Unity logs it (ExceptionManager keeps it in DL_Errors.log)
+                if (e is TargetInvocationException && e.InnerException != null) Debug.LogException(e = e.InnerException);
                 Console.WriteLine("error " + e.GetType().Name + ": " + e.Message);
             }
         }
@@ -89,8 +90,11 @@ public static class Program
     /// <summary>Calls the method (private too) of the live component of that type (created if there is none, as a scene would hold it).</summary>
     public static string Call(string typeName, string methodName, List<string> args)
     {
-        Type type = FindType(typeName);
-        Component target = (Component)typeof(UnityEngine.Object).GetMethod("FindObjectOfType").MakeGenericMethod(type).Invoke(null, null);
+        // "Path/To/Object/Component": the component of that object (e.g. the animation event of one of several buttons)
+        int slash = typeName.LastIndexOf('/');
+        Type type = FindType(typeName.Substring(slash + 1));
+        Component target = slash < 0 ? (Component)typeof(UnityEngine.Object).GetMethod("FindObjectOfType").MakeGenericMethod(type).Invoke(null, null)
+            : (Component)typeof(GameObject).GetMethod("GetComponent", Type.EmptyTypes).MakeGenericMethod(type).Invoke(GameObject.Find(typeName.Substring(0, slash)), null);
         MethodInfo method = null;
         for (Type t = type; t != null && method == null; t = t.BaseType)
             method = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
@@ -143,6 +147,9 @@ public static class Program
         foreach (Text text in go.GetComponentsInChildren<Text>())
             if (text.gameObject == go && !string.IsNullOrEmpty(text.text))
                 line.Append(" \"").Append(Shorten(text.text)).Append('"');
+        foreach (Selectable value in go.GetComponentsInChildren<Selectable>()) // the options' volumes and toggles
+            if (value.gameObject == go && (value is Slider || value is Toggle))
+                line.Append(value is Slider ? string.Format(CultureInfo.InvariantCulture, " value {0:0.##}", ((Slider)value).value) : " isOn " + ((Toggle)value).isOn);
         Console.WriteLine(line);
         foreach (Transform child in go.GetComponentsInChildren<Transform>())
             if (child.parent == go.transform) ShowTree(child.gameObject, depth + 1);

@@ -29,12 +29,16 @@ public static class GameHost
         string data = Path.Combine(Path.GetTempPath(), "dl-tests", Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(data);
         Settings.Set("UNITY_PERSISTENT_DATA_PATH", data);
+        // as in a new process, SaveService looks its folder up again (it keeps the first one it finds)
+        typeof(SaveService).GetField("_persistentDataPaths", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
         Settings.Set("UNITY_RANDOM_SEED", "7");
         foreach (string setting in settings)
         {
             int eq = setting.IndexOf('=');
             Settings.Set(setting.Substring(0, eq), setting.Substring(eq + 1));
         }
+        // the same seed for every test, whatever ran before it
+        UnityEngine.Random.InitState(int.Parse(Settings.Get("UNITY_RANDOM_SEED", "7")));
         LocalizationService.Instance.Localization = "English";
         Scenes.Boot(SrcDir);
         EngineLoop.Frames(2);

@@ -30,7 +30,7 @@ public class TestShopTable : MonoBehaviour
         if (itemId <= 0)
             itemId = maxItems;
 
-        var item = DatabaseManager.Instance.GetDataService().FindBaseItem(itemId);
+        var item = DatabaseManager.Instance.GetDataService().FindAllBaseItem()[itemId - 1];
 
         var itemSprite = AssetBundleManager.Instance.GetItemSprite(item.SpriteName);
         body.sprite = itemSprite;

@@ -2,6 +2,22 @@ using UnityEngine;
 
 public class PCSkillsManager : MonoBehaviour
 {
+    [SerializeField]
+    private GameObject confirmSkillIncrementWindowPrefab;
+
+    // The +1 button of a skill on the PC page (the skill's description, as its help button): in the morning, below the maximum, asks to confirm the raise
+    public void SkillIncrementButton(string skillDescription)
+    {
+        PCSkill skill = PCSkillMethods.getPCSkillFromDescription(skillDescription);
+        bool startDay = MainGameDirector.Instance.IsStartDay();
+        if (!startDay || GameManager.Instance.Game.Pc.GetPCSkillValue(skill) >= PCManager.SKILL_MAXIMUM_POINTS)
+        {
+            Instantiate(AssetBundleManager.Instance.GetGenericWindow()).GetComponent<GenericWindow>().PrintOnWindow(TextManager.Warning(), startDay ? TextManager.MaxPCSkillLevelReached() : TextManager.AvailableInStartDay(), false, false);
+            return;
+        }
+        Instantiate(confirmSkillIncrementWindowPrefab).GetComponent<ConfirmSkillIncrementWindowCanvas>().Initialize(skill);
+    }
+
     // Raises a PC skill by one point for its price (ConfirmSkillIncrementWindowCanvas)
     public void ExecuteSkillIncrement(PCSkill skill)
     {

@@ -1,0 +1,140 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The start and the main menu: new game, continue, options, language, error log.</summary>
+public class MenuTests
+{
+    [Fact]
+    public void NewGameFromTheMenuReachesTheFirstDay()
+    {
+        GameHost.Boot();
+        Assert.Equal("AA_MainMenu", SceneManager.GetActiveScene().name);
+
+        Game game = GameHost.NewGame();
+
+        Assert.Equal("BA_Game", SceneManager.GetActiveScene().name);
+        Assert.Equal(1, game.Day);
+        Assert.Equal(GamePhase.StartDay, game.GamePhase);
+        Assert.Equal(DifficultyLevelMethods.getStartingMoney(DifficultyLevel.EASY), game.Cash);
+    }
+
+    [Fact]
+    public void QuittingToTheMenuAndContinuingLoadsTheSavedGame()
+    {
+        Game played = GameHost.NewGame();
+
+        BackToMenu();
+        Assert.Equal("AA_MainMenu", SceneManager.GetActiveScene().name);
+        Assert.NotNull(GameHost.Live<OptionsWindow>()); // the menu reopens the options window
+        GameHost.Call<MainMenuManager>("ContinueGame", false);
+        EngineLoop.Frames(5);
+
+        Game loaded = GameManager.Instance.Game;
+        Assert.Equal("BA_Game", SceneManager.GetActiveScene().name);
+        Assert.NotSame(played, loaded);
+        Assert.Equal(played.Cash, loaded.Cash);
+        Assert.Equal(played.Shop.InventoryList.Count, loaded.Shop.InventoryList.Count);
+        Assert.Equal(1, loaded.Day);
+        Assert.Equal(GamePhase.StartDay, loaded.GamePhase);
+    }
+
+    [Fact]
+    public void NewGameOverASaveAsksFirst()
+    {
+        Game played = GameHost.NewGame();
+        BackToMenu();
+
+        GameHost.Call<MainMenuManager>("StartGame", false);
+        GenericOkCancelWindowCanvas window = UnityEngine.Object.FindObjectOfType<GenericOkCancelWindowCanvas>(); // the newest
+        Assert.Equal("New game", window.transform.Find("GenericWindow/Title").GetComponent<Text>().text);
+        Assert.Equal("AA_MainMenu", SceneManager.GetActiveScene().name);
+        window.OkButton();
+        EngineLoop.Frames(5);
+
+        Assert.Equal("BA_Game", SceneManager.GetActiveScene().name);
+        Assert.NotSame(played, GameManager.Instance.Game);
+        Assert.Equal(1, GameManager.Instance.Game.Day);
+    }
+
+    [Fact]
+    public void ALanguageChangeChangesTheMenuTexts()
+    {
+        GameHost.Boot();
+        Assert.Equal("Sign out", LoginText());
+
+        GameHost.Call<LocalizationCanvas>("ItButton");
+        GameHost.Call<LocalizationCanvas>("XButton");
+        EngineLoop.Frames(3);
+
+        Assert.Equal("AA_MainMenu", SceneManager.GetActiveScene().name);
+        Assert.Equal("Esci", LoginText());
+        Assert.Null(GameHost.Live<OptionsWindow>());
+    }
+
+    [Fact]
+    public void OptionsKeepTheVolumesAndTogglesAcrossARestart()
+    {
+        GameHost.Boot();
+        string data = Application.persistentDataPath;
+        OptionsWindow window = OpenOptions();
+        float music = Slider(window, "MusicVolume").value, fx = Slider(window, "FXVolume").value;
+        GameHost.Call<OptionsWindow>("ButtonMore", "MUSIC");
+        GameHost.Call<OptionsWindow>("ButtonLess", "FX");
+        window.transform.Find("SkipAnimation/Toggle").GetComponent<Toggle>().isOn = !OptionsService.SkipQueue;
+        GameHost.Call<OptionsWindow>("ChangeAnimationToggle");
+        Assert.Equal(music + 0.05f, MusicPlayer.Instance.GetComponent<AudioSource>().volume, 3);
+
+        GameHost.Boot(); // another folder first, so that the restart reads the options back from the file
+        GameHost.Boot("UNITY_PERSISTENT_DATA_PATH=" + data);
+        window = OpenOptions();
+
+        Assert.Equal(music + 0.05f, Slider(window, "MusicVolume").value, 3);
+        Assert.Equal(fx - 0.05f, Slider(window, "FXVolume").value, 3);
+        Assert.True(window.transform.Find("SkipAnimation/Toggle").GetComponent<Toggle>().isOn);
+        Assert.Equal(music + 0.05f, MusicPlayer.Instance.GetComponent<AudioSource>().volume, 3);
+    }
+
+    [Fact]
+    public void LoggedErrorsLandInTheErrorLog()
+    {
+        GameHost.Boot();
+
+        Debug.LogError("menu test error");
+        Debug.Log("menu test info");
+
+        string log;
+        using (StreamReader reader = new StreamReader(new FileStream(Path.Combine(SaveService.persistentDataPath, "DL_Errors.log"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+            log = reader.ReadToEnd();
+        Assert.Contains("Error: menu test error", log);
+        Assert.DoesNotContain("menu test info", log);
+    }
+
+    // The options window of the game, then its button back to the menu.
+    private static void BackToMenu()
+    {
+        OpenOptions();
+        GameHost.Call<OptionsWindow>("GoBackToMenuButton");
+        EngineLoop.Frames(3);
+    }
+
+    private static OptionsWindow OpenOptions()
+    {
+        GameHost.Call<GameOptionsButton>("OpenOptionsWindow");
+        EngineLoop.Frame();
+        return GameHost.Live<OptionsWindow>();
+    }
+
+    private static Slider Slider(OptionsWindow window, string name)
+    {
+        return window.transform.Find(name + "/Slider").GetComponent<Slider>();
+    }
+
+    private static string LoginText()
+    {
+        return GameHost.Live<GPGWindowCanvas>().transform.Find("GenericWindow/GPGLogin").GetComponent<Text>().text;
+    }
+}
