@@ -45,6 +45,13 @@ public class DataTests
             internalDbPath.SetValue(null, shippedPath);
         }
 
+        // Empty YearMax cells stand for "until now": the shipped database holds the year it was built in.
+        int shippedYear;
+        using (SQLiteConnection db = new SQLiteConnection(shipped, SQLiteOpenFlags.ReadOnly))
+            shippedYear = db.ExecuteScalar<int>("SELECT MAX(YearMax) FROM BaseItem");
+        using (SQLiteConnection db = new SQLiteConnection(built))
+            foreach (string table in new[] { "BaseItem", "ItemContext", "ItemPersonality" })
+                db.Execute("UPDATE " + table + " SET YearMax = ? WHERE YearMax = ?", shippedYear, DateTime.Now.Year);
         List<string> rows = Rows(built);
         Assert.Equal(Rows(shipped), rows);
         string[] tables = rows.Where(r => r.StartsWith("table ")).Select(r => r.Substring(6)).ToArray();

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using GooglePlayGames;
 using UnityEngine;
@@ -13,10 +12,9 @@ public class PlatformTests
 {
     private const string OFFLINE = "PING_HOST=no-such-host.invalid";
 
-    // A new install on Android: SaveService keeps the first persistent folder of the process, forget it
+    // A new install on Android
     private static void Boot(params string[] settings)
     {
-        typeof(SaveService).GetField("_persistentDataPaths", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         GameHost.Boot(new[] { "UNITY_PLATFORM=Android" }.Concat(settings).ToArray());
     }
 
