@@ -5,10 +5,10 @@ using System.Collections.Generic;
 
 public static class RandomFromDistribution
 {
-    public enum ConfidenceLevel_e { _60 = 0, _80, _90, _95, _98, _99, _998, _999 }
+    public enum ConfidenceLevel_e { _80, _90, _95, _98, _99, _998, _999 }
 
     // Two-sided z-scores of the confidence levels, in enum order.
-    private static readonly float[] zScores = { 0.84f, 1.28f, 1.645f, 1.96f, 2.33f, 2.575f, 3.08f, 3.27f };
+    private static readonly float[] zScores = { 1.28f, 1.645f, 1.96f, 2.33f, 2.575f, 3.08f, 3.27f };
 
     /// <summary>A normal sample centred in [min, max] whose confidence interval spans the range, redrawn until inside it.</summary>
     public static float RandomRangeNormalDistribution(float min, float max, ConfidenceLevel_e confidence_level_cutoff)

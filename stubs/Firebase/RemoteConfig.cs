@@ -15,10 +15,8 @@ namespace Firebase.RemoteConfig
 
         internal ConfigValue(string value) { this.value = value; }
 
-        public string StringValue { get { return value ?? string.Empty; } }
         public bool BooleanValue { get { return value != null && (value == "1" || value.Equals("true", StringComparison.OrdinalIgnoreCase)); } }
         public long LongValue { get { long v; return long.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out v) ? v : 0L; } }
-        public double DoubleValue { get { double v; return double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : 0d; } }
     }
 
     public static class FirebaseRemoteConfig
@@ -36,9 +34,9 @@ namespace Firebase.RemoteConfig
         public static ConfigValue GetValue(string key)
         {
             string value;
-            if (active.TryGetValue(key, out value) || defaults.TryGetValue(key, out value))
-                return new ConfigValue(value);
-            return new ConfigValue(null);
+            if (!active.TryGetValue(key, out value))
+                defaults.TryGetValue(key, out value);
+            return new ConfigValue(value);
         }
 
         public static Task FetchAsync()
@@ -59,15 +57,10 @@ namespace Firebase.RemoteConfig
             string path = Path.Combine(UnityEngine.Application.streamingAssetsPath, "remote_config.json");
             if (File.Exists(path))
                 foreach (KeyValuePair<string, JToken> pair in JObject.Parse(File.ReadAllText(path)))
-                    values[pair.Key] = pair.Value.Type == JTokenType.String ? (string)pair.Value : ToText(((JValue)pair.Value).Value);
+                    values[pair.Key] = ToText(((JValue)pair.Value).Value);
             return values;
         }
 
-        private static string ToText(object value)
-        {
-            if (value is bool)
-                return (bool)value ? "true" : "false";
-            return Convert.ToString(value, CultureInfo.InvariantCulture);
-        }
+        private static string ToText(object value) { return Convert.ToString(value, CultureInfo.InvariantCulture); }
     }
 }

@@ -8,13 +8,7 @@ namespace GoogleMobileAds.Api
 {
     public static class MobileAds
     {
-        internal static string AppId { get; private set; }
-
-        public static void Initialize(string appId)
-        {
-            AppId = appId;
-            Console.WriteLine("[Ads] initialized " + appId);
-        }
+        public static void Initialize(string appId) { Console.WriteLine("[Ads] initialized " + appId); }
 
         public static void SetiOSAppPauseOnBackground(bool pause) { }
     }
@@ -36,8 +30,6 @@ namespace GoogleMobileAds.Api
 
     public class Reward : EventArgs
     {
-        public string Type { get; set; }
-        public double Amount { get; set; }
     }
 
     /// <summary>The load/show cycle shared by both ad kinds.</summary>
@@ -119,7 +111,7 @@ namespace GoogleMobileAds.Api
         protected override void Rewarded()
         {
             if (OnAdRewarded != null)
-                OnAdRewarded(this, new Reward { Type = "reward", Amount = 1 });
+                OnAdRewarded(this, new Reward());
         }
     }
 }

@@ -18,7 +18,6 @@ namespace GooglePlayGames.BasicApi
         public bool IsUnlocked { get; set; }
         public int CurrentSteps { get; set; }
         public int TotalSteps { get; set; }
-        public bool IsIncremental { get { return TotalSteps > 0; } }
     }
 }
 
@@ -48,9 +47,14 @@ namespace GooglePlayGames
             return (File.Exists(path) ? JsonConvert.DeserializeObject<Store>(File.ReadAllText(path)) : null) ?? new Store();
         }
 
-        private static void Save(Store store)
+        // Loads the file, applies the change, writes the file back and reports success.
+        private static void Change(Action<Store> change, Action<bool> callback)
         {
+            Store store = Load();
+            change(store);
             File.WriteAllText(StorePath, JsonConvert.SerializeObject(store, Formatting.Indented));
+            if (callback != null)
+                callback(true);
         }
 
         private static Achievement Get(Store store, string id)
@@ -79,52 +83,45 @@ namespace GooglePlayGames
 
         public string GetUserDisplayName() { return authenticated ? Settings.Get("GPG_PLAYER", "Player") : string.Empty; }
 
-        public Achievement GetAchievement(string achievementId)
-        {
-            Achievement achievement;
-            return Load().Achievements.TryGetValue(achievementId, out achievement) ? achievement : new Achievement { Id = achievementId };
-        }
+        public Achievement GetAchievement(string achievementId) { return Get(Load(), achievementId); }
 
         public void IncrementAchievement(string achievementID, int steps, Action<bool> callback)
         {
-            Store store = Load();
-            Achievement achievement = Get(store, achievementID);
-            achievement.CurrentSteps = achievement.TotalSteps > 0 ? Math.Min(achievement.TotalSteps, achievement.CurrentSteps + steps) : achievement.CurrentSteps + steps;
-            if (achievement.TotalSteps > 0 && achievement.CurrentSteps >= achievement.TotalSteps)
-                achievement.IsUnlocked = true;
-            Save(store);
-            Console.WriteLine("[PlayGames] achievement " + achievementID + " steps " + achievement.CurrentSteps + (achievement.IsUnlocked ? " (unlocked)" : string.Empty));
-            if (callback != null)
-                callback(true);
+            Change(store =>
+            {
+                Achievement achievement = Get(store, achievementID);
+                achievement.CurrentSteps = achievement.TotalSteps > 0 ? Math.Min(achievement.TotalSteps, achievement.CurrentSteps + steps) : achievement.CurrentSteps + steps;
+                if (achievement.TotalSteps > 0 && achievement.CurrentSteps >= achievement.TotalSteps)
+                    achievement.IsUnlocked = true;
+                Console.WriteLine("[PlayGames] achievement " + achievementID + " steps " + achievement.CurrentSteps + (achievement.IsUnlocked ? " (unlocked)" : string.Empty));
+            }, callback);
         }
 
         /// <summary>Progress 100 unlocks the achievement; a lower progress reveals it.</summary>
         public void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
-            Store store = Load();
-            Achievement achievement = Get(store, achievementID);
-            if (progress >= 100d)
+            Change(store =>
             {
-                achievement.IsUnlocked = true;
-                if (achievement.TotalSteps > 0)
-                    achievement.CurrentSteps = achievement.TotalSteps;
-            }
-            Save(store);
-            Console.WriteLine("[PlayGames] achievement " + achievementID + (achievement.IsUnlocked ? " unlocked" : " revealed"));
-            if (callback != null)
-                callback(true);
+                Achievement achievement = Get(store, achievementID);
+                if (progress >= 100d)
+                {
+                    achievement.IsUnlocked = true;
+                    if (achievement.TotalSteps > 0)
+                        achievement.CurrentSteps = achievement.TotalSteps;
+                }
+                Console.WriteLine("[PlayGames] achievement " + achievementID + (achievement.IsUnlocked ? " unlocked" : " revealed"));
+            }, callback);
         }
 
         public void ReportScore(long score, string board, Action<bool> callback)
         {
-            Store store = Load();
-            long best;
-            if (!store.Scores.TryGetValue(board, out best) || score > best)
-                store.Scores[board] = score;
-            Save(store);
-            Console.WriteLine("[PlayGames] score " + score + " posted to " + board);
-            if (callback != null)
-                callback(true);
+            Change(store =>
+            {
+                long best;
+                if (!store.Scores.TryGetValue(board, out best) || score > best)
+                    store.Scores[board] = score;
+                Console.WriteLine("[PlayGames] score " + score + " posted to " + board);
+            }, callback);
         }
 
         public void ShowAchievementsUI()
@@ -141,11 +138,7 @@ namespace GooglePlayGames
 
         public void SaveToCloud(byte[] data, Action<bool> callback)
         {
-            Store store = Load();
-            store.CloudSave = Convert.ToBase64String(data);
-            Save(store);
-            if (callback != null)
-                callback(true);
+            Change(store => store.CloudSave = Convert.ToBase64String(data), callback);
         }
 
         public void LoadFromCloud(Action<bool, byte[]> callback)

@@ -38,7 +38,7 @@ namespace Localization
                 foreach (string line in File.ReadAllLines(path))
                 {
                     int separator = line.IndexOf('=');
-                    if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#") || separator <= 0)
+                    if (separator <= 0 || line.TrimStart().StartsWith("#"))
                         continue;
                     table[line.Substring(0, separator).Trim()] = line.Substring(separator + 1).Replace("\\n", "\n");
                 }

@@ -48,11 +48,7 @@ namespace UnityEngine
                 if (ReferenceEquals(co.owner, this) && ReferenceEquals(co.root, routine)) co.done = true;
         }
 
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine co in Engine.coroutines)
-                if (ReferenceEquals(co.owner, this)) co.done = true;
-        }
+        public void StopAllCoroutines() { Engine.StopAll(this); }
 
         // Calls the method (by name, private too) after time seconds of game time.
         public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Timer(this, methodName, Engine.now + time)); }
@@ -61,7 +57,7 @@ namespace UnityEngine
     public class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
-        private Vector3 local = Vector3.zero;
+        private Vector3 local;
 
         internal Transform()
         {

@@ -46,12 +46,8 @@ namespace UnityEngine
         public static float deltaTime { get { return EngineLoop.FrameStep; } }
     }
 
-    public class YieldInstruction
-    {
-    }
-
     // Resumes once that much game time has passed.
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
 
@@ -59,7 +55,7 @@ namespace UnityEngine
     }
 
     // Resumes at the end of the frame, after the animators and next-frame actions.
-    public sealed class WaitForEndOfFrame : YieldInstruction
+    public sealed class WaitForEndOfFrame
     {
     }
 
@@ -98,7 +94,7 @@ namespace UnityEngine
     }
 
     // A running coroutine: a stack of enumerators (nested IEnumerators run inside it) and what it waits for.
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator root;
@@ -278,7 +274,7 @@ namespace UnityEngine
         // depth: how deep in a chain of blank references this component is (0 when the game adds it).
         internal static Component AddComponent(GameObject go, Type type, int depth)
         {
-            if (type.IsAbstract || !typeof(Component).IsAssignableFrom(type) || type == typeof(Transform))
+            if (!Addable(type))
             {
                 Debug.LogError("AddComponent: cannot add a " + type.Name + " to " + go.name);
                 return null;
@@ -292,11 +288,11 @@ namespace UnityEngine
             return c;
         }
 
+        private static bool Addable(Type t) { return typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(Transform); }
+
         internal static T AddIfConcrete<T>(GameObject go)
         {
-            Type t = typeof(T);
-            bool concrete = typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(Transform);
-            return concrete ? (T)(object)AddComponent(go, t, 0) : default(T);
+            return Addable(typeof(T)) ? (T)(object)AddComponent(go, typeof(T), 0) : default(T);
         }
 
         private static void Track(Component c)
@@ -334,7 +330,7 @@ namespace UnityEngine
             StopAll(c);
         }
 
-        private static void StopAll(Component c)
+        internal static void StopAll(Component c)
         {
             foreach (Coroutine co in coroutines)
                 if (ReferenceEquals(co.owner, c)) co.done = true;
@@ -601,8 +597,7 @@ namespace UnityEngine
                     }
             }
             if (!(inactive is null)) return inactive;
-            bool concrete = typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Transform);
-            return concrete ? AddComponent(new GameObject(type.Name), type, 0) : null;
+            return Addable(type) ? AddComponent(new GameObject(type.Name), type, 0) : null;
         }
 
         // ---------------- destruction and scenes ----------------

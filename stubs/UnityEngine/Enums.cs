@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16
+        WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13
     }
 
     public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
@@ -12,5 +12,5 @@ namespace UnityEngine
 
     public enum SystemLanguage { English = 10, French = 14, German = 15, Italian = 21, Portuguese = 28, Spanish = 34 }
 
-    public enum TouchScreenKeyboardType { Default = 0, NumberPad = 4 }
+    public enum TouchScreenKeyboardType { NumberPad = 4 }
 }

@@ -11,10 +11,6 @@ namespace UnityEngine
         internal bool activeSelfField = true;
         internal bool dontDestroyOnLoad;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;

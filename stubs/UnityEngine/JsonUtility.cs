@@ -27,13 +27,11 @@ namespace UnityEngine
             MissingMemberHandling = MissingMemberHandling.Ignore,
         };
 
-        public static string ToJson(object obj) { return ToJson(obj, false); }
-
-        public static string ToJson(object obj, bool prettyPrint)
+        public static string ToJson(object obj)
         {
             if (obj == null)
                 return string.Empty;
-            return JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, settings);
+            return JsonConvert.SerializeObject(obj, Formatting.None, settings);
         }
 
         public static T FromJson<T>(string json)

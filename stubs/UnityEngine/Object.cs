@@ -33,8 +33,6 @@ namespace UnityEngine
 
         public static bool operator !=(Object a, Object b) { return !(a == b); }
 
-        public static implicit operator bool(Object o) { return !IsNull(o); }
-
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         public static T Instantiate<T>(T original) where T : Object { return Engine.Instantiate(original); }

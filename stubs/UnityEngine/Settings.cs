@@ -11,26 +11,20 @@ namespace UnityEngine
 
         public static string Get(string name, string defaultValue)
         {
-            lock (typeof(Settings))
+            if (values == null)
             {
-                if (values == null)
-                {
-                    values = new Dictionary<string, string>();
-                    foreach (DictionaryEntry e in Environment.GetEnvironmentVariables())
-                        values[(string)e.Key] = (string)e.Value;
-                }
-                string value;
-                return values.TryGetValue(name, out value) && !string.IsNullOrEmpty(value) ? value : defaultValue;
+                values = new Dictionary<string, string>();
+                foreach (DictionaryEntry e in Environment.GetEnvironmentVariables())
+                    values[(string)e.Key] = (string)e.Value;
             }
+            string value;
+            return values.TryGetValue(name, out value) && !string.IsNullOrEmpty(value) ? value : defaultValue;
         }
 
         public static void Set(string name, string value)
         {
             Get(name, null);
-            lock (typeof(Settings))
-            {
-                values[name] = value;
-            }
+            values[name] = value;
         }
     }
 }

@@ -9,24 +9,16 @@ namespace UnityEngine
 {
     public class Texture2D
     {
-        public int width { get; private set; }
-        public int height { get; private set; }
-        internal byte[] pixels;
+        internal readonly int width, height;
 
         public Texture2D(int width, int height)
         {
             this.width = width;
             this.height = height;
-            pixels = new byte[width * height * 4];
         }
 
-        /// <summary>Reads screen pixels: the screen is blank, so the area read stays blank.</summary>
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
-        {
-            int w = Math.Min((int)source.width, width - destX), h = Math.Min((int)source.height, height - destY);
-            for (int y = 0; y < h; y++)
-                Array.Clear(pixels, ((destY + y) * width + destX) * 4, Math.Max(0, w) * 4);
-        }
+        /// <summary>Reads screen pixels: the screen is blank, so the texture stays blank.</summary>
+        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
 
         public void Apply() { }
     }
@@ -49,12 +41,9 @@ namespace UnityEngine
                 {
                     using (ZLibStream z = new ZLibStream(raw, CompressionLevel.Optimal, true))
                     {
-                        int stride = tex.width * 4;
+                        byte[] row = new byte[1 + tex.width * 4]; // filter byte "none", then blank RGBA pixels
                         for (int y = 0; y < tex.height; y++)
-                        {
-                            z.WriteByte(0); // filter: none
-                            z.Write(tex.pixels, (tex.height - 1 - y) * stride, stride); // Unity rows go bottom-up
-                        }
+                            z.Write(row, 0, row.Length);
                     }
                     WriteChunk(png, "IDAT", raw.ToArray());
                 }

@@ -1,5 +1,4 @@
 // Stand-in for Unity's UI (UnityEngine.UI): the components keep their values; nothing is drawn.
-using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI

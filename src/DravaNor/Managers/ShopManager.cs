@@ -71,7 +71,7 @@ public class ShopManager : MonoBehaviour
 
     private Game Game { get { return GameManager.Instance.Game; } }
 
-    private Shop Shop { get { return GameManager.Instance.Game.Shop; } }
+    private Shop Shop { get { return Game.Shop; } }
 
     #region SHOP
     // Moves to a new shop paying its price; returns true if the move made the PC reach a new level

@@ -222,11 +222,7 @@ public static class Utils
     public static void OpenPremiumURL(string medium)
     {
         AnalyticsService.GoPremium(medium);
-        string url = GlobalConstants.GetPremiumStoreURLWithMedium(medium);
-        if (!string.IsNullOrEmpty(url))
-        {
-            Application.OpenURL(url);
-        }
+        Application.OpenURL(GlobalConstants.GetPremiumStoreURLWithMedium(medium));
     }
     #endregion
 

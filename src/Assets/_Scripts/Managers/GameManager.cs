@@ -54,9 +54,7 @@ public class GameManager : MonoBehaviour
 
     public void StartNewGame()
     {
-        string nickname = game != null ? game.Pc.Nickname : string.Empty;
         game = new Game();
-        game.Pc.Nickname = nickname;
         game.InitializeCash();
         // The starting shop is the least famous one
         game.Shop.BaseShop = DatabaseManager.Instance.GetDataService().GetAllBaseShop().OrderBy(x => x.FamePoints).ThenBy(x => x.Id).First();
@@ -105,11 +103,8 @@ public class GameManager : MonoBehaviour
     // A brainwash is the task of the brainwasher
     public void ConsumeBrainwash()
     {
-        if (game.BrainwashAvailable > 0)
-        {
-            game.BrainwashAvailable--;
-            game.GameStats.IncrementEmployeeCompletedTask(EmployeeType.BRAINWASHER);
-        }
+        game.BrainwashAvailable--;
+        game.GameStats.IncrementEmployeeCompletedTask(EmployeeType.BRAINWASHER);
     }
 
     // Sum of the values of the ongoing events with this effect (percentages)

@@ -105,6 +105,6 @@ public class LevelManager : MonoBehaviour
     private void FadeAndLoad(SceneNames scene)
     {
         this.sceneToLoad = scene;
-        Instantiate(this.faderCanvass).GetComponent<FaderCanvass>();
+        Instantiate(this.faderCanvass);
     }
 }

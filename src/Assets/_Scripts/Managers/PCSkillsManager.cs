@@ -5,7 +5,7 @@ public class PCSkillsManager : MonoBehaviour
     [SerializeField]
     private GameObject confirmSkillIncrementWindowPrefab;
 
-    // The +1 button of a skill on the PC page (the skill's description, as its help button): in the morning, below the maximum, asks to confirm the raise
+    // The +1 button of a skill on the PC page (argument: the skill's description): in the morning, below the maximum, asks to confirm the raise
     public void SkillIncrementButton(string skillDescription)
     {
         PCSkill skill = PCSkillMethods.getPCSkillFromDescription(skillDescription);
@@ -23,23 +23,12 @@ public class PCSkillsManager : MonoBehaviour
     {
         Game game = GameManager.Instance.Game;
         int currentValue = game.Pc.GetPCSkillValue(skill);
-        GameObject window = Instantiate(AssetBundleManager.Instance.GetGenericWindow());
-        if (currentValue >= PCManager.SKILL_MAXIMUM_POINTS)
-        {
-            window.GetComponent<GenericWindow>().PrintOnWindow(TextManager.Warning(), TextManager.MaxPCSkillLevelReached(), false, false);
-            return;
-        }
-
         PCLevel oldLevel = game.Level;
         game.Pay(PCManager.Instance.GetSkillIncrementPrice(currentValue));
         PCManager.Instance.SetSkill(skill, currentValue + 1);
-        window.GetComponent<GenericWindow>().PrintOnWindow(TextManager.CongratsTitle(), TextManager.SkillIncrementSuccess(skill.getLocalizedDescription()), true, game.Level > oldLevel);
+        Instantiate(AssetBundleManager.Instance.GetGenericWindow()).GetComponent<GenericWindow>().PrintOnWindow(TextManager.CongratsTitle(), TextManager.SkillIncrementSuccess(skill.getLocalizedDescription()), true, game.Level > oldLevel);
 
         // Level and fame shown on the PC page follow the skills
-        PCInfo pcInfo = FindObjectOfType<PCInfo>();
-        if (pcInfo != null)
-        {
-            pcInfo.SetCurrentLevelSlider();
-        }
+        FindObjectOfType<PCInfo>().SetCurrentLevelSlider();
     }
 }

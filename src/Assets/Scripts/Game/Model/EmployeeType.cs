@@ -11,9 +11,8 @@ public static class EmployeeTypeMethods
     // Competence of the expert called by phone from the scan window (PC skills range from 0 to PCManager.SKILL_MAXIMUM_POINTS).
     public const int EXPERT_QUICK_ESTIMATE_COMPETENCE = 6;
 
-    private const int MAXIMUM_EMPLOYEE_LEVEL = 3;
-    private const string PORTRAITS_SPRITESHEET = "employee_portraits";
-    private const string SMALL_PORTRAITS_SPRITESHEET = "employee_portraits_small";
+    private const string PORTRAITS_PATH = "portraits/";
+    private const string SMALL_PORTRAITS_PATH = "portraits_small/";
 
     public static EmployeeType getEmployeeType(string employeeType)
     {
@@ -60,11 +59,9 @@ public static class EmployeeTypeMethods
         return employeeType.GetRelativePCSkill().getLocalizedDescription();
     }
 
-    // One portrait per employee type and level, in enum order; the notebook record uses the small set.
+    // One spritesheet per employee type with a portrait per level; the notebook record uses the small ones.
     public static Sprite GetEmployeePortrait(this EmployeeType employeeType, int level, bool small)
     {
-        Sprite[] portraits = AssetBundleManager.Instance.GetNPCSpritesheet(small ? SMALL_PORTRAITS_SPRITESHEET : PORTRAITS_SPRITESHEET);
-        int index = (int)employeeType * MAXIMUM_EMPLOYEE_LEVEL + level - 1;
-        return portraits != null && index < portraits.Length ? portraits[index] : null;
+        return AssetBundleManager.Instance.GetNPCSpritesheet((small ? SMALL_PORTRAITS_PATH : PORTRAITS_PATH) + employeeType)[level - 1];
     }
 }

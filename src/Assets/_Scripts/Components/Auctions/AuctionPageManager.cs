@@ -17,6 +17,6 @@ public class AuctionPageManager : MonoBehaviour
 
     public static int GetNextBid(int currentBid)
     {
-        return Utils.GetPriceRoundedByIncrement(currentBid + Mathf.Max(1, Mathf.CeilToInt(currentBid * NEXT_BID_PERCENTAGE)));
+        return Utils.GetPriceRoundedByIncrement(currentBid + Mathf.CeilToInt(currentBid * NEXT_BID_PERCENTAGE));
     }
 }

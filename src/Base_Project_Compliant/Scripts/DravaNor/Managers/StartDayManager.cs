@@ -87,11 +87,6 @@ public class StartDayManager : MonoBehaviour
             Employee employee = ShopManager.Instance.GetEmployee(task.EmployeeId);
             InventoryItem inventoryItem = ShopManager.Instance.GetInventoryItem(task.InventoryItemId);
             ShopManager.Instance.RemoveTask(task);
-            if (employee == null || inventoryItem == null)
-            {
-                continue;
-            }
-
             CompleteTask(employee, inventoryItem, task);
             game.GameStats.IncrementEmployeeCompletedTask(employee.EmployeeType);
             game.WindowList.Add(new StartDayWindowData(TextManager.JobDone(), TextManager.JobDoneDescription(employee, inventoryItem, task), WindowAudioType.POSITIVE));

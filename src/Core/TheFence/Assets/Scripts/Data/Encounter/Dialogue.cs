@@ -1,8 +1,15 @@
 using System.Collections.Generic;
+using UnityEngine;
 using SQLite;
 
+[System.Serializable]
 public class Dialogue
 {
+    [SerializeField] private int id;
+    [SerializeField] private int encounterId;
+    [SerializeField] private string description;
+    [SerializeField] private bool isStart;
+    [SerializeField] private string baloonTextKey;
     private List<DialogueChoice> choiceList = new List<DialogueChoice>();
 
     public Dialogue()
@@ -10,15 +17,35 @@ public class Dialogue
     }
 
     [PrimaryKey]
-    public int Id { get; set; }
+    public int Id
+    {
+        get { return id; }
+        set { id = value; }
+    }
 
-    public int EncounterId { get; set; }
+    public int EncounterId
+    {
+        get { return encounterId; }
+        set { encounterId = value; }
+    }
 
-    public string Description { get; set; }
+    public string Description
+    {
+        get { return description; }
+        set { description = value; }
+    }
 
-    public bool IsStart { get; set; }
+    public bool IsStart
+    {
+        get { return isStart; }
+        set { isStart = value; }
+    }
 
-    public string BaloonTextKey { get; set; }
+    public string BaloonTextKey
+    {
+        get { return baloonTextKey; }
+        set { baloonTextKey = value; }
+    }
 
     // Filled by DataService with the choices of this dialogue, ordered by ButtonOrder
     [Ignore]
@@ -34,6 +61,6 @@ public class Dialogue
 
     public override string ToString()
     {
-        return string.Format("[Dialogue: Id={0}, EncounterId={1}, Description={2}, IsStart={3}, BaloonTextKey={4}, Choices={5}]", Id, EncounterId, Description, IsStart, BaloonTextKey, choiceList.Count);
+        return string.Format("[Dialogue: Id={0}, EncounterId={1}, Description={2}, IsStart={3}, BaloonTextKey={4}, Choices={5}]", id, encounterId, description, isStart, baloonTextKey, choiceList.Count);
     }
 }
