@@ -79,7 +79,8 @@ namespace UnityEngine
             for (int i = raised.Count - 1; i >= 0 && next is null; i--)
                 if (GetBool(raised[i]))
                     next = states.Find(s => s.parameter == raised[i] && s != current);
-            raised.Clear();
+            // a trigger still set whose state was current when raised fires after this transition (out, then in again)
+            raised.RemoveAll(n => next is null || n == next.parameter || !triggers.Contains(n) || !GetBool(n));
             if (next is null) return;
             if (triggers.Contains(next.parameter)) values[next.parameter] = false;
             if (!(current is null))

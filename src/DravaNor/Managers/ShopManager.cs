@@ -255,7 +255,7 @@ public class ShopManager : MonoBehaviour
     public bool ExpertQuickEstimateCheckFake()
     {
         Employee expert = Utils.GetHighestLevelEmployee(TotalEmployeeList().FindAll(x => x.EmployeeType == EmployeeType.EXPERT));
-        return Utils.probabilityCheck(expert.Level * EXPERT_FAKE_CHECK_PROBABILITY_PER_LEVEL);
+        return expert != null && Utils.probabilityCheck(expert.Level * EXPERT_FAKE_CHECK_PROBABILITY_PER_LEVEL); // the expert may have been fired since the morning
     }
     #endregion
 

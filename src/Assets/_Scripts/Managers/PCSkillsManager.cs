@@ -10,9 +10,11 @@ public class PCSkillsManager : MonoBehaviour
     {
         PCSkill skill = PCSkillMethods.getPCSkillFromDescription(skillDescription);
         bool startDay = MainGameDirector.Instance.IsStartDay();
-        if (!startDay || GameManager.Instance.Game.Pc.GetPCSkillValue(skill) >= PCManager.SKILL_MAXIMUM_POINTS)
+        int value = GameManager.Instance.Game.Pc.GetPCSkillValue(skill);
+        bool affordable = GameManager.Instance.Game.Cash >= PCManager.Instance.GetSkillIncrementPrice(value); // as hiring, renting and tasks: no raise on credit
+        if (!startDay || value >= PCManager.SKILL_MAXIMUM_POINTS || !affordable)
         {
-            Instantiate(AssetBundleManager.Instance.GetGenericWindow()).GetComponent<GenericWindow>().PrintOnWindow(TextManager.Warning(), startDay ? TextManager.MaxPCSkillLevelReached() : TextManager.AvailableInStartDay(), false, false);
+            Instantiate(AssetBundleManager.Instance.GetGenericWindow()).GetComponent<GenericWindow>().PrintOnWindow(TextManager.Warning(), !startDay ? TextManager.AvailableInStartDay() : value >= PCManager.SKILL_MAXIMUM_POINTS ? TextManager.MaxPCSkillLevelReached() : TextManager.NotEnoughMoney(), false, false);
             return;
         }
         Instantiate(confirmSkillIncrementWindowPrefab).GetComponent<ConfirmSkillIncrementWindowCanvas>().Initialize(skill);
