@@ -247,9 +247,16 @@ public class NotebookTests
         Assert.Equal(charisma + 1, game.Pc.GetPCSkillValue(PCSkill.CHARISMA));
         Assert.Equal(cash - price, game.Cash);
 
-        // At the maximum, or once the shop is open, no raise is offered
+        // At the maximum, without the cash, or once the shop is open, no raise is offered
         PCManager.Instance.SetSkill(PCSkill.LUCK, PCManager.SKILL_MAXIMUM_POINTS);
         Scenes.Live<PCSkillsManager>().Single().SkillIncrementButton("luck");
+        int competence = game.Pc.GetPCSkillValue(PCSkill.COMPETENCE);
+        game.Pay(game.Cash - PCManager.Instance.GetSkillIncrementPrice(competence) + 1);
+        cash = game.Cash;
+        Scenes.Live<PCSkillsManager>().Single().SkillIncrementButton("competence");
+        EngineLoop.Frames(1);
+        Assert.Empty(Scenes.Live<ConfirmSkillIncrementWindowCanvas>());
+        Assert.Contains(TextManager.NotEnoughMoney(), Scenes.Live<Text>().Select(x => x.text));
         OpenShop();
         GameHost.Call<TableGameInfo>("InventoryButton");
         EngineLoop.Wait(1f);
@@ -257,6 +264,7 @@ public class NotebookTests
         Scenes.Live<PCSkillsManager>().Single().SkillIncrementButton("competence");
         EngineLoop.Frames(1);
         Assert.Empty(Scenes.Live<ConfirmSkillIncrementWindowCanvas>());
-        Assert.Equal(cash - price, game.Cash);
+        Assert.Equal(cash, game.Cash);
+        Assert.Equal(competence, game.Pc.GetPCSkillValue(PCSkill.COMPETENCE));
     }
 }

@@ -173,6 +173,7 @@ public class VisitTests
         Offer(counter);
         Assert.True(Trade.Deal);
         Press(TextManager.Continue());
+        Assert.True(GameObject.Find("NPCBaloonButtons/Button0").GetComponent<NPCBaloonButton>().IsIn()); // out and in again in one frame
         Press(TextManager.Continue());
 
         Assert.Equal(cash - counter, game.Cash);
@@ -263,6 +264,29 @@ public class VisitTests
         Press(TextManager.Continue());
         Press(TextManager.Continue());
         Assert.True(game.Shop.InventoryList.Single(x => x.Item == seller.Info.Npc.Item).IdentifiedAsCounterfeit);
+    }
+
+    [Fact]
+    public void AnExpertFiredThisMorningSpotsNoFake()
+    {
+        OpenShop();
+        Employee expert = NPCGeneratorService.generateNewEmployee(true, game.Level, EmployeeType.EXPERT);
+        ShopManager.Instance.Hire(expert, true);
+        game.CallExpertAvailable = 10; // counted at the start of the day
+        ShopManager.Instance.Fire(expert);
+        game.Pc.Competence = 0; // the PC never sees the fake himself
+        NPCAsset seller = Visit(Customer(NPCType.SELLER, npc => npc.Item.Authentic = false));
+        LetsSee();
+
+        // The call may fail: calls until the expert's window shows (the button's call throws on a fault)
+        for (int tries = 0; tries < 10 && GameHost.Live<CallExpertWindowCanvas>() == null; tries++)
+        {
+            GameHost.Live<ScanWindowCanvas>().CallExpertButton();
+            EngineLoop.Frames(1);
+        }
+        GameHost.Live<CallExpertWindowCanvas>().RightButton();
+        EngineLoop.Frames(1);
+        Assert.False(seller.Info.PcItemFakeRecognized);
     }
 
     [Fact]
