@@ -254,6 +254,7 @@ public class DayCycleTests
         GameHost.Call<EndGameLinks>("ContinueGame", false); // first the infinite mode tip
         EngineLoop.Frames(2);
         Assert.Equal("DA_EndGameWin", SceneManager.GetActiveScene().name);
+        Assert.NotNull(GameHost.Live<InfiniteModeWindowCanvas>()); // its window, with its OK button and hide toggle
         GameHost.Call<EndGameLinks>("ContinueGame", true);
         EngineLoop.Wait(2);
         game = GameManager.Instance.Game;
