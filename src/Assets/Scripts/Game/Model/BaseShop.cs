@@ -4,9 +4,6 @@ using SQLite;
 [System.Serializable]
 public class BaseShop
 {
-    // Highest shop fame points of the lite version (PCLevelMethods.MAXIMUM_SHOP_POINTS_LITE, private there)
-    private const int MAXIMUM_SHOP_POINTS_LITE = 11;
-
     [SerializeField] private int id;
     [SerializeField] private int famePoints;
     [SerializeField] private int inventorySize;
@@ -80,7 +77,7 @@ public class BaseShop
     [Ignore]
     public bool PremiumOnly
     {
-        get { return famePoints > MAXIMUM_SHOP_POINTS_LITE; }
+        get { return famePoints > PCLevelMethods.MAXIMUM_SHOP_POINTS_LITE; }
     }
 
     public override string ToString()

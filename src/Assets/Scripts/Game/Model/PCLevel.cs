@@ -3,7 +3,7 @@ using UnityEngine;
 public static class PCLevelMethods {
 
 	private static int MAXIMUM_SKILL_POINTS = 36;
-	private static int MAXIMUM_SHOP_POINTS_LITE = 11;
+	public static int MAXIMUM_SHOP_POINTS_LITE = 11;
 	private static int MAXIMUM_SHOP_POINTS_PREMIUM = 15;
 	public static int MAXIMUM_FAME_POINTS = MAXIMUM_SKILL_POINTS + MAXIMUM_SHOP_POINTS_LITE;
 
