@@ -5,6 +5,7 @@ using UnityEngine.UI;
 public class AuctionCanvasManager : MonoBehaviour
 {
     private AuctionSellMainPageManager sellMainPage;
+    private AuctionBuyMainPageManager buyMainPage;
     private GameObject popup;
     private Action popupOkAction;
 
@@ -15,6 +16,12 @@ public class AuctionCanvasManager : MonoBehaviour
 
         switch (auctionEvent.AuctionType)
         {
+            case AuctionType.TO_BUY:
+                AnalyticsService.AuctionBuyStartSession();
+                buyMainPage = transform.Find("BuyMainPage").GetComponent<AuctionBuyMainPageManager>();
+                buyMainPage.gameObject.SetActive(true);
+                buyMainPage.Initialize(auctionEvent);
+                break;
             case AuctionType.TO_SELL:
                 AnalyticsService.AuctionSellStartSession();
                 sellMainPage = transform.Find("SellMainPage").GetComponent<AuctionSellMainPageManager>();
@@ -43,6 +50,22 @@ public class AuctionCanvasManager : MonoBehaviour
         ShowPopup(TextManager.GetAuctionWantToQuitTitle(), TextManager.GetAuctionWantToQuitDescription(), true, CloseAuction);
     }
 
+    public void BidRefusedPopup(string description)
+    {
+        ShowPopup(TextManager.OhNo(), description, false, null);
+    }
+
+    // After the last item the auction closes
+    public void AuctionEndedPopup(int currentBid, string currentBidder, bool lastItem)
+    {
+        ShowPopup(TextManager.AuctionEndedTitle(), TextManager.AuctionEndedDescription(currentBid, currentBidder), false, lastItem ? (Action)CloseAuction : buyMainPage.NextItem);
+    }
+
+    public void QuitAuctionBuyPagePopup()
+    {
+        ShowPopup(TextManager.AuctionSureToExitTitle(), TextManager.AuctionSureToExitDescription(), true, CloseAuction);
+    }
+
     private void ShowPopup(string title, string description, bool cancellable, Action okAction)
     {
         popupOkAction = okAction;
@@ -56,7 +79,7 @@ public class AuctionCanvasManager : MonoBehaviour
     public void PopupOkButton()
     {
         popup.SetActive(false);
-        popupOkAction();
+        popupOkAction?.Invoke();
     }
 
     public void PopupCancelButton()
