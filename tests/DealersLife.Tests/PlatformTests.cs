@@ -329,14 +329,27 @@ public class PlatformTests
         Assert.False(RemoteConfigManager.Instance.IsHolidayXmas);
     }
 
+    // Options, its privacy settings, then the window's button
+    private static void PrivacySettings(string button)
+    {
+        GameHost.Call<GameOptionsButton>("OpenOptionsWindow");
+        EngineLoop.Frame();
+        GameHost.Call<OptionsWindow>("PrivacySettingsButton");
+        GameHost.Call<PrivacySettingsWindowCanvas>(button);
+        EngineLoop.Frame();
+        Assert.Null(GameHost.Live<PrivacySettingsWindowCanvas>());
+    }
+
     [Fact]
-    public void AnalyticsAreLoggedOnlyWithConsentAndNotInTheEditor()
+    public void AnalyticsAreLoggedOnlyWithTheConsentGivenInThePrivacySettingsAndNotInTheEditor()
     {
         Boot();
         Assert.DoesNotContain("[Analytics]", CaptureOutput(() => GameHost.Call<SocialButton>("OpenTwitterProfile")));
 
-        OptionsService.AnalyticsConsent = true;
+        PrivacySettings("AcceptButton");
         Assert.Contains("[Analytics] GO_SOCIAL FB=0 SITE=0 TWITTER=1 ", CaptureOutput(() => GameHost.Call<SocialButton>("OpenTwitterProfile")));
+        PrivacySettings("RefuseButton");
+        Assert.DoesNotContain("[Analytics]", CaptureOutput(() => GameHost.Call<SocialButton>("OpenTwitterProfile")));
 
         Boot("UNITY_EDITOR=1");
         OptionsService.AnalyticsConsent = true;
