@@ -147,9 +147,13 @@ public static class Program
         foreach (Text text in go.GetComponentsInChildren<Text>())
             if (text.gameObject == go && !string.IsNullOrEmpty(text.text))
                 line.Append(" \"").Append(Shorten(text.text)).Append('"');
-        foreach (Selectable value in go.GetComponentsInChildren<Selectable>()) // the options' volumes and toggles
+        foreach (Selectable value in go.GetComponentsInChildren<Selectable>()) // the options' volumes and toggles, buttons turned off
+        {
             if (value.gameObject == go && (value is Slider || value is Toggle))
                 line.Append(value is Slider ? string.Format(CultureInfo.InvariantCulture, " value {0:0.##}", ((Slider)value).value) : " isOn " + ((Toggle)value).isOn);
+            if (value.gameObject == go && !value.interactable)
+                line.Append(" not interactable");
+        }
         Console.WriteLine(line);
         foreach (Transform child in go.GetComponentsInChildren<Transform>())
             if (child.parent == go.transform) ShowTree(child.gameObject, depth + 1);

@@ -43,6 +43,44 @@ public class MenuTests
     }
 
     [Fact]
+    public void ContinueIsOfferedOnlyForASavedGameNotLostAndFallsBackToTheBackup()
+    {
+        // No save: Continue is not offered, and calling it does nothing
+        GameHost.Boot();
+        Assert.False(ContinueButton().interactable);
+        GameHost.Call<MainMenuManager>("ContinueGame", false);
+        EngineLoop.Frames(3);
+        Assert.Equal("AA_MainMenu", SceneManager.GetActiveScene().name);
+
+        // A savegame that cannot be read: the backup made at the end of the day is loaded
+        Game game = GameHost.NewGame();
+        MainGameDirector.Instance.GoToEndDay();
+        EngineLoop.Frames(3);
+        GameHost.Call<EndDayManager>("ContinueButton");
+        EngineLoop.Frames(10);
+        Assert.Equal(2, game.Day);
+        File.WriteAllText(SaveService.GetPersistentFilePath("savegame.dat"), "broken");
+        BackToMenu();
+        Assert.True(ContinueButton().interactable);
+        GameHost.Call<MainMenuManager>("ContinueGame", false);
+        EngineLoop.Frames(5);
+        game = GameManager.Instance.Game;
+        Assert.Equal("BA_Game", SceneManager.GetActiveScene().name);
+        Assert.Equal(1, game.Day);
+        Assert.Equal(GamePhase.EndDay, game.GamePhase);
+
+        // A lost game cannot be continued
+        while (game.PreFailCashAvailable) game.PreFailHelp();
+        game.Pay(game.Cash);
+        GameHost.Call<EndDayManager>("ContinueButton");
+        EngineLoop.Frames(5);
+        Assert.Equal("DB_EndGameLose", SceneManager.GetActiveScene().name);
+        LevelManager.Instance.LoadMainMenu(false);
+        EngineLoop.Frames(3);
+        Assert.False(ContinueButton().interactable);
+    }
+
+    [Fact]
     public void NewGameOverASaveAsksFirst()
     {
         Game played = GameHost.NewGame();
@@ -126,6 +164,11 @@ public class MenuTests
         GameHost.Call<GameOptionsButton>("OpenOptionsWindow");
         EngineLoop.Frame();
         return GameHost.Live<OptionsWindow>();
+    }
+
+    private static Button ContinueButton()
+    {
+        return GameHost.Live<MainMenuManager>().transform.Find("ContinueButton").GetComponent<Button>();
     }
 
     private static Slider Slider(OptionsWindow window, string name)

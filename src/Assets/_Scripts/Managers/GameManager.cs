@@ -226,6 +226,8 @@ public class GameManager : MonoBehaviour
 
         ReportEndOfWeek(weekEnded);
         AnalyticsService.LoseGame(loseCondition.ToString(), game.Day, game.Cash, game.Pc.SumOfCharacteristics, game.Shop.BaseShop.Id, game.Shop.InventoryList.Count);
+        // A lost game cannot be continued
+        SaveService.DeleteSavegame();
 
         MainGameDirector.Instance.GoToEndGameLose();
     }

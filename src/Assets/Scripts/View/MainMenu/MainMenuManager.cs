@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Main menu: new game and continue.
@@ -16,6 +17,12 @@ public class MainMenuManager : MonoBehaviour
     /// </summary>
     [SerializeField]
     private GameObject infiniteModeWindowPrefab;
+
+    private void Start()
+    {
+        // Without a savegame there is nothing to load
+        transform.Find("ContinueButton").GetComponent<Button>().interactable = SaveService.SavegameExists();
+    }
 
     /// <summary>
     /// Method called when New Game is clicked (and by the override save window with forceNewGame).
@@ -38,8 +45,16 @@ public class MainMenuManager : MonoBehaviour
     /// </summary>
     public void ContinueGame(bool goAnyway)
     {
-        Game game = SaveService.LoadGame();
-        if (!goAnyway && game.InfiniteMode && !OptionsService.IsTutorialTipHidden(TutorialTip.INFINITE_MODE))
+        if (!SaveService.SavegameExists())
+        {
+            return;
+        }
+        Game game = SaveService.LoadGame() ?? SaveService.CopyBackupAndLoadGame();
+        if (game == null)
+        {
+            GameManager.PrintErrorWindow(TextManager.GetSavegameIssueDescription(), "ALERT_NO_LOAD");
+        }
+        else if (!goAnyway && game.InfiniteMode && !OptionsService.IsTutorialTipHidden(TutorialTip.INFINITE_MODE))
         {
             var window = Instantiate(this.infiniteModeWindowPrefab);
             window.GetComponent<GenericWindow>().PrintOnWindow(TextManager.InfiniteModeTitle(), TextManager.InfiniteModeDescription(), false, false);
