@@ -54,6 +54,7 @@ public class LocalizationCanvas : MonoBehaviour
     private void LangButton(SystemLanguage language)
     {
         LocalizationService.Instance.Localization = language.ToString();
+        OptionsService.LocalizationId = language.ToString();
         VReset();
     }
     

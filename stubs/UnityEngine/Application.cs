@@ -21,7 +21,7 @@ namespace UnityEngine
 
         public static RuntimePlatform platform
         {
-            get { return (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), Settings.Get("UNITY_PLATFORM", "LinuxPlayer")); }
+            get { return (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), Settings.Get("UNITY_PLATFORM", "WindowsPlayer")); }
         }
 
         public static string persistentDataPath

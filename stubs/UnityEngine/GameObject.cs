@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine: UnityEngine.GameObject (name, tag, active flag, Transform, components,
-// component lookups that add what is missing, Find that creates what is missing, SendMessage/BroadcastMessage).
+// component lookups that add what is missing, Find that creates what is missing, BroadcastMessage).
 using System;
 using System.Collections.Generic;
 
@@ -84,14 +84,7 @@ namespace UnityEngine
             return false;
         }
 
-        // Calls the method (private too) on every component of this object that has it.
-        public void SendMessage(string methodName, object value = null)
-        {
-            if (!Engine.SendMessage(this, methodName, value))
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-
-        // Same, on this object and all its active children.
+        // Calls the method (private too) on every component of this object and its active children that has it.
         public void BroadcastMessage(string methodName, object parameter = null)
         {
             List<GameObject> targets = new List<GameObject>();

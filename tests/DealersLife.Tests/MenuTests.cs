@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -20,6 +22,12 @@ public class MenuTests
         Assert.Equal(1, game.Day);
         Assert.Equal(GamePhase.StartDay, game.GamePhase);
         Assert.Equal(DifficultyLevelMethods.getStartingMoney(DifficultyLevel.EASY), game.Cash);
+        Assert.Equal(0, game.Pc.SumOfCharacteristics);
+        Assert.Equal(PCLevel.NOVICE, game.Level);
+        Assert.Equal(0, game.Shop.BaseShop.FamePoints);
+        Assert.Equal(new[] { Rarity.COMMON, Rarity.COMMON, Rarity.UNCOMMON, Rarity.UNCOMMON, Rarity.UNCOMMON },
+            game.Shop.InventoryList.Select(i => i.Item.FinalRarity).OrderBy(r => r));
+        Assert.All(game.Shop.InventoryList, i => Assert.True(i.Item.FinalPrice > 0 && i.Payed == 0));
     }
 
     [Fact]
@@ -99,9 +107,10 @@ public class MenuTests
     }
 
     [Fact]
-    public void ALanguageChangeChangesTheMenuTexts()
+    public void ALanguageChangeChangesTheMenuTextsAndIsKeptAcrossARestart()
     {
         GameHost.Boot();
+        string data = Application.persistentDataPath;
         Assert.Equal("Sign out", LoginText());
 
         GameHost.Call<LocalizationCanvas>("ItButton");
@@ -111,6 +120,11 @@ public class MenuTests
         Assert.Equal("AA_MainMenu", SceneManager.GetActiveScene().name);
         Assert.Equal("Esci", LoginText());
         Assert.Null(GameHost.Live<OptionsWindow>());
+
+        GameHost.Boot(); // another folder first, so that the restart reads the options back from the file
+        Assert.Equal("Sign out", LoginText());
+        GameHost.Boot("UNITY_PERSISTENT_DATA_PATH=" + data);
+        Assert.Equal("Esci", LoginText());
     }
 
     [Fact]
@@ -137,9 +151,21 @@ public class MenuTests
     }
 
     [Fact]
-    public void LoggedErrorsLandInTheErrorLog()
+    public void LoggedErrorsFromTheBootOnLandInTheErrorLog()
     {
-        GameHost.Boot();
+        // The shipped database cannot be read (Android reads it as a download): the database manager logs it as it opens
+        GameHost.Boot(); // DataService fixes its StreamingAssets path at its first use
+        FieldInfo internalDbPath = typeof(DataService).GetField("INTERNAL_DB_PATH", BindingFlags.NonPublic | BindingFlags.Static);
+        object shippedPath = internalDbPath.GetValue(null);
+        internalDbPath.SetValue(null, Path.Combine(Path.GetTempPath(), "dl-tests", "missing.db"));
+        try
+        {
+            GameHost.Boot("UNITY_PLATFORM=Android");
+        }
+        finally
+        {
+            internalDbPath.SetValue(null, shippedPath);
+        }
 
         Debug.LogError("menu test error");
         Debug.Log("menu test info");
@@ -147,6 +173,7 @@ public class MenuTests
         string log;
         using (StreamReader reader = new StreamReader(new FileStream(Path.Combine(SaveService.persistentDataPath, "DL_Errors.log"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
             log = reader.ReadToEnd();
+        Assert.Contains("Error: Error while reading internal db", log);
         Assert.Contains("Error: menu test error", log);
         Assert.DoesNotContain("menu test info", log);
     }

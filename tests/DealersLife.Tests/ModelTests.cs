@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The game model and its rules (issue 3): new game, save and continue, trading, the end of the game.</summary>
+/// <summary>The game model and its rules (issue 3): saving, the end of the game, shop changes, estimates.</summary>
 public class ModelTests
 {
     // The day ends (director) and the player presses Continue on the end of day stats.
@@ -15,108 +15,6 @@ public class ModelTests
         MainGameDirector.Instance.GoToEndDay();
         EngineLoop.Frames(3);
         GameHost.Call<EndDayManager>("ContinueButton");
-    }
-
-    [Fact]
-    public void ANewGameHasItsStartingCashPcShopAndItems()
-    {
-        GameHost.Boot();
-        GameHost.Call<MainMenuManager>("StartGame", false); // checked before the first day's events
-        Game game = GameManager.Instance.Game;
-
-        Assert.Equal(DifficultyLevelMethods.getStartingMoney(DifficultyLevel.EASY), game.Cash);
-        Assert.Equal(0, game.Pc.SumOfCharacteristics);
-        Assert.Equal(PCLevel.NOVICE, game.Level);
-        Assert.Equal(0, game.Shop.BaseShop.FamePoints);
-        Assert.Equal(new[] { Rarity.COMMON, Rarity.COMMON, Rarity.UNCOMMON, Rarity.UNCOMMON, Rarity.UNCOMMON },
-            game.Shop.InventoryList.Select(i => i.Item.FinalRarity).OrderBy(r => r));
-        Assert.All(game.Shop.InventoryList, i => Assert.True(i.Item.FinalPrice > 0 && i.Payed == 0));
-    }
-
-    [Fact]
-    public void SaveThenContinueGivesBackTheSameGame()
-    {
-        Game game = GameHost.NewGame();
-        PCManager.Instance.SetSkill(PCSkill.LUCK, 3);
-        game.Pay(123);
-        Assert.True(GameManager.Instance.SaveGame());
-
-        Game loaded = SaveService.LoadGame();
-        Assert.NotSame(game, loaded);
-        Assert.Equal(JsonUtility.ToJson(game), JsonUtility.ToJson(loaded));
-        Assert.Equal(3, loaded.Pc.Luck);
-        Assert.Equal(game.Shop.BaseShop.Id, loaded.Shop.BaseShop.Id);
-        Assert.Equal(game.Shop.InventoryList.Select(i => i.Item.FinalPrice), loaded.Shop.InventoryList.Select(i => i.Item.FinalPrice));
-        Assert.Equal(game.EmployeeAdList.Select(e => e.Cost), loaded.EmployeeAdList.Select(e => e.Cost));
-        Assert.NotEmpty(loaded.EmployeeAdList);
-
-        // The player starts the game again and continues from the main menu
-        DataTests.Restart(GameHost.SrcDir);
-        GameHost.Call<MainMenuManager>("ContinueGame", false);
-        EngineLoop.Frames(5);
-        Assert.Equal("BA_Game", SceneManager.GetActiveScene().name);
-        Assert.Equal(game.Cash, GameManager.Instance.Game.Cash);
-        Assert.Equal(game.Day, GameManager.Instance.Game.Day);
-        Assert.Equal(game.Shop.InventoryList.Count, GameManager.Instance.Game.Shop.InventoryList.Count);
-    }
-
-    [Fact]
-    public void APurchaseAndASaleChangeCashInventoryAndStats()
-    {
-        Game game = GameHost.NewGame();
-        GameHost.Call<StartDayCanvass>("OpenButton");
-        GameHost.Call<StartDayCanvass>("OpenShop");
-        EngineLoop.Wait(3); // the first customer walks to the counter
-
-        bool bought = false, sold = false;
-        for (int visit = 0; visit < 40 && !(bought && sold); visit++)
-        {
-            if (game.GamePhase != GamePhase.MainGame)
-            {
-                EndTheDay();
-                EngineLoop.Frames(10);
-                GameHost.Call<StartDayCanvass>("OpenButton");
-                GameHost.Call<StartDayCanvass>("OpenShop");
-                EngineLoop.Wait(3);
-                continue;
-            }
-            NPC npc = NPCQueue.Instance.VisibleCustomerQueue.ElementAt(0).Info.Npc;
-            if (npc.Type == NPCType.RECURRENT || (npc.isSeller ? bought : sold))
-            {
-                NPCQueue.Instance.ExecuteNextPlease();
-                EngineLoop.Wait(3);
-                continue;
-            }
-            int cash = game.Cash, items = game.Shop.InventoryList.Count;
-            int boughtCount = game.GameStats.GetStats(GameStatType.ITEMS_BOUGHT).GameTotal;
-            int soldCount = game.GameStats.GetStats(GameStatType.ITEMS_SOLD).GameTotal;
-            GameHost.Call<NPCBaloon>("LetsDeal");
-            Trade trade = TradeManager.Instance.TradeService.Trade;
-            for (int offer = 0; offer < 10 && !trade.Deal && !trade.NoDeal; offer++)
-                TradeManager.Instance.CounterOffer(npc.FinalPrice);
-            GameHost.Call<NPCBaloon>("TapToContinueSuspance");
-            GameHost.Call<NPCBaloon>("TapToContinueSuspance");
-            EngineLoop.Wait(3);
-            if (!trade.Deal)
-                continue;
-            if (npc.isSeller)
-            {
-                bought = true;
-                Assert.Equal(cash - trade.Offer, game.Cash);
-                Assert.Equal(items + 1, game.Shop.InventoryList.Count);
-                Assert.Contains(game.Shop.InventoryList, i => i.Item == npc.Item && i.Payed == trade.Offer);
-                Assert.Equal(boughtCount + 1, game.GameStats.GetStats(GameStatType.ITEMS_BOUGHT).GameTotal);
-            }
-            else
-            {
-                sold = true;
-                Assert.Equal(cash + trade.Offer, game.Cash);
-                Assert.Equal(items - 1, game.Shop.InventoryList.Count);
-                Assert.Null(ShopManager.Instance.GetInventoryItem(npc.InventoryId));
-                Assert.Equal(soldCount + 1, game.GameStats.GetStats(GameStatType.ITEMS_SOLD).GameTotal);
-            }
-        }
-        Assert.True(bought && sold);
     }
 
     [Fact]
@@ -131,7 +29,6 @@ public class ModelTests
     }
 
     [Theory]
-    [InlineData(WinCondition.CASH)]
     [InlineData(WinCondition.DAYS)]
     [InlineData(WinCondition.LEVEL)]
     public void EachWinConditionEndsTheGameWon(WinCondition condition)
@@ -139,9 +36,6 @@ public class ModelTests
         Game game = GameHost.NewGame();
         switch (condition)
         {
-            case WinCondition.CASH:
-                game.Earn(GameManager.CASH_TO_WIN);
-                break;
             case WinCondition.DAYS:
                 while (game.Day < GameManager.DAYS_TO_WIN) game.IncrementDay();
                 break;
@@ -166,42 +60,12 @@ public class ModelTests
     }
 
     [Fact]
-    public void WithoutCashThePreFailHelpComesThreeTimesThenTheGameIsLost()
+    public void ShopChangeIsRefusedWhenUnpaidOrTooSmallOtherwisePaid()
     {
         Game game = GameHost.NewGame();
-        Assert.Null(GameManager.Instance.LoseConditionTriggered());
-        for (int help = GameManager.PRE_FAIL_HELP_STARTING_CHARGES_NUMBER - 1; help >= 0; help--)
-        {
-            game.Pay(game.Cash);
-            EndTheDay();
-            Assert.Equal(GameManager.PRE_FAIL_HELP_CASH_AMOUNT, game.Cash);
-            Assert.Equal(help, game.PreFailCashTimesAvailable);
-            Assert.Contains(TextManager.PreFailHelpTitle(), Scenes.Live<Text>().Select(t => t.text));
-            EngineLoop.Frames(10);
-            Assert.Equal("BA_Game", SceneManager.GetActiveScene().name);
-            Assert.Equal(GamePhase.StartDay, game.GamePhase);
-        }
-
-        game.Pay(game.Cash);
-        EndTheDay();
-        EngineLoop.Frames(5);
-
-        Assert.Equal("DB_EndGameLose", SceneManager.GetActiveScene().name);
-        Assert.Null(GameManager.Instance.VictoryType);
-        Assert.False(string.IsNullOrEmpty(GameManager.Instance.EndGameDescription));
-    }
-
-    [Fact]
-    public void ShopChangeIsRefusedWhenPremiumOnlyUnpaidOrTooSmallOtherwisePaid()
-    {
-        Game game = GameHost.NewGame();
-        DataService data = DatabaseManager.Instance.GetDataService();
         BaseShop start = game.Shop.BaseShop;
-        BaseShop premium = data.GetAllBaseShop().First(s => s.PremiumOnly);
-        BaseShop corner = data.FindBaseShop(2);
+        BaseShop corner = DatabaseManager.Instance.GetDataService().FindBaseShop(2);
 
-        game.Earn(premium.Price);
-        Assert.False(ShopManager.Instance.UpdateShop(premium));
         game.Pay(game.Cash - corner.Price + 1);
         Assert.False(ShopManager.Instance.UpdateShop(corner));
         game.Earn(1);

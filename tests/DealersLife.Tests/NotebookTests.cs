@@ -250,6 +250,9 @@ public class NotebookTests
         // At the maximum, without the cash, or once the shop is open, no raise is offered
         PCManager.Instance.SetSkill(PCSkill.LUCK, PCManager.SKILL_MAXIMUM_POINTS);
         Scenes.Live<PCSkillsManager>().Single().SkillIncrementButton("luck");
+        EngineLoop.Frames(1);
+        Assert.Empty(Scenes.Live<ConfirmSkillIncrementWindowCanvas>());
+        Assert.Contains(TextManager.MaxPCSkillLevelReached(), Scenes.Live<Text>().Select(x => x.text));
         int competence = game.Pc.GetPCSkillValue(PCSkill.COMPETENCE);
         game.Pay(game.Cash - PCManager.Instance.GetSkillIncrementPrice(competence) + 1);
         cash = game.Cash;

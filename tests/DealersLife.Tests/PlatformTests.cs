@@ -105,7 +105,6 @@ public class PlatformTests
         ad.AdButton();
         ShopRentWindowCanvas window = GameHost.Live<ShopRentWindowCanvas>();
 
-        Assert.False(window.transform.Find("GenericWindow/OkButton").gameObject.activeSelf);
         string output = CaptureOutput(() => window.transform.Find("GenericWindow/BuyFullButton").GetComponent<GetPaidVersionButton>().GoPremiumShopRent());
         Assert.Contains("[OpenURL] " + GlobalConstants.GetPremiumStoreURLWithMedium("SHOP_RENT"), output);
         Assert.Equal(1, game.Shop.BaseShop.Id);

@@ -1,3 +1,4 @@
+using Localization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -41,6 +42,12 @@ public class LevelManager : MonoBehaviour
         }
         DontDestroyOnLoad(this.gameObject);
         instance = this;
+
+        // The language chosen in the menu (LocalizationCanvas)
+        if (OptionsService.LocalizationId != string.Empty)
+        {
+            LocalizationService.Instance.Localization = OptionsService.LocalizationId;
+        }
     }
 
     public void LoadMainMenu(bool optionsButton)
