@@ -40,8 +40,8 @@ public class ScanWindowCanvas : MonoBehaviour
         transform.Find("HelpButtons").gameObject.SetActive(true);
 
         string genderPath = "Scanner/ElementScannedPosition/NPC/";
-        transform.Find(genderPath + (npc.Info.Npc.Generality.Sex == Sex.F ? "Female/" : "Male/")).gameObject.SetActive(false);
-        genderPath += npc.Info.Npc.Generality.Sex == Sex.F ? "Male/" : "Female/";
+        transform.Find(genderPath + (npc.Info.Npc.Generality.Sex == Sex.F ? "Male/" : "Female/")).gameObject.SetActive(false);
+        genderPath += npc.Info.Npc.Generality.Sex == Sex.F ? "Female/" : "Male/";
 
         Image scannedBody = transform.Find(genderPath + "ScannedBody").GetComponent<Image>();
         Image scannedEyebrows = transform.Find(genderPath + "ScannedEyebrows").GetComponent<Image>();
@@ -63,7 +63,7 @@ public class ScanWindowCanvas : MonoBehaviour
             transform.Find(genderPath).transform.localScale = new Vector3(npc.Info.ScaleX, npc.Info.ScaleY, 1);
         }
 
-        string path = npc.Info.Npc.Generality.Sex == Sex.F ? "Appearance/Male/" : "Appearance/Female/";
+        string path = npc.Info.Npc.Generality.Sex == Sex.F ? "Appearance/Female/" : "Appearance/Male/";
         scannedBody.sprite = npc.gameObject.transform.Find(path + "Body").GetComponent<SpriteRenderer>().sprite;
         scannedEyebrows.sprite = npc.gameObject.transform.Find(path + "Eyebrows").GetComponent<SpriteRenderer>().sprite;
         scannedEyes.sprite = npc.gameObject.transform.Find(path + "Eyes").GetComponent<SpriteRenderer>().sprite;

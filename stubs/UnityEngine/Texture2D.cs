@@ -7,7 +7,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public class Texture2D
+    public class Texture2D : Object
     {
         internal readonly int width, height;
 

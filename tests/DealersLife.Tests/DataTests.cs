@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -28,6 +29,10 @@ public class DataTests
         string copy = Path.Combine(Path.GetTempPath(), "dl-tests", Guid.NewGuid().ToString("N"));
         string shipped = Path.Combine(GameHost.SrcDir, "Assets", "StreamingAssets", DB);
         CopyDir(Path.Combine(GameHost.SrcDir, "Assets"), Path.Combine(copy, "Assets"));
+        // CSVs saved with a last line break, read on a device whose decimal separator is a comma
+        foreach (string csv in Directory.GetFiles(Path.Combine(copy, "Assets", "Editor Default Resources", "db"), "*.csv"))
+            File.AppendAllText(csv, "\n");
+        CultureInfo culture = CultureInfo.CurrentCulture;
         string built = Path.Combine(copy, "Assets", "StreamingAssets", DB);
         File.Delete(built);
         GameHost.Boot("UNITY_EDITOR=1");
@@ -38,10 +43,12 @@ public class DataTests
         try
         {
             Scenes.InspectorValues["DatabaseManager.generateDatabase"] = "true";
+            CultureInfo.CurrentCulture = new CultureInfo("it-IT");
             Restart(copy);
         }
         finally
         {
+            CultureInfo.CurrentCulture = culture;
             internalDbPath.SetValue(null, shippedPath);
         }
 

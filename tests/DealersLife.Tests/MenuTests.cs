@@ -76,6 +76,8 @@ public class MenuTests
         Assert.Equal("BA_Game", SceneManager.GetActiveScene().name);
         Assert.Equal(1, game.Day);
         Assert.Equal(GamePhase.EndDay, game.GamePhase);
+        File.Delete(SaveService.GetPersistentFilePath("savegame.dat"));
+        Assert.Equal(1, SaveService.CopyBackupAndLoadGame().Day); // with no savegame left, the backup takes its place
 
         // A lost game cannot be continued
         while (game.PreFailCashAvailable) game.PreFailHelp();

@@ -43,7 +43,9 @@ public class ModelTests
                 foreach (PCSkill skill in Enum.GetValues(typeof(PCSkill)))
                     PCManager.Instance.SetSkill(skill, PCManager.SKILL_MAXIMUM_POINTS);
                 Assert.Equal(PCLevel.EXPERT, game.Level);
-                Assert.True(ShopManager.Instance.UpdateShop(DatabaseManager.Instance.GetDataService().FindBaseShop(2)));
+                game.Earn(10000);
+                Assert.True(ShopManager.Instance.UpdateShop(DatabaseManager.Instance.GetDataService().FindBaseShop(4))); // past Master at once
+                Assert.Equal(PCLevel.GRANDMASTER, game.Level);
                 break;
         }
         Assert.Equal(condition, GameManager.Instance.WinConditionTriggered());

@@ -205,6 +205,17 @@ public class NotebookTests
         Assert.All(game.NpcAssetInfoList.Where(x => x.Npc.Type == NPCType.BUYER), x => Assert.Equal(unlocked.Id, x.Npc.InventoryId));
         for (int i = 0; i < 10; i++)
             Assert.Equal(unlocked.Id, NPCGeneratorService.generateNewNPC(game.Level, NPCType.BUYER).InventoryId);
+
+        // All locked: no event asks for a rare item, and a buyer comes in as a seller, at a seller's prices
+        unlocked.Item.FinalRarity = Rarity.RARE;
+        unlocked.Locked = true;
+        Assert.DoesNotContain(EventCondition.RARE_ITEM, DirectEventService.GetValidDirectEventConditions());
+        for (int i = 0; i < 10; i++)
+        {
+            NPC seller = NPCGeneratorService.generateNewNPC(game.Level, NPCType.BUYER);
+            Assert.Equal(NPCType.SELLER, seller.Type);
+            Assert.True(seller.FinalPrice <= seller.EstimatedPrice);
+        }
     }
 
     [Fact]

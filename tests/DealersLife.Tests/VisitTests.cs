@@ -153,6 +153,13 @@ public class VisitTests
 
         GameHost.Call<ScanControls>("ScanNPC");
         ScanWindowCanvas npcScan = GameHost.Live<ScanWindowCanvas>();
+        // The figure of the customer's own sex shows, in the shop and in the scanner
+        string own = seller.Info.Npc.Generality.Sex == Sex.F ? "Female" : "Male", other = own == "Male" ? "Female" : "Male";
+        Assert.False(seller.transform.Find("Appearance/" + other).gameObject.activeSelf);
+        Assert.False(npcScan.transform.Find("Scanner/ElementScannedPosition/NPC/" + other).gameObject.activeSelf);
+        Sprite body = seller.transform.Find("Appearance/" + own + "/Body").GetComponent<SpriteRenderer>().sprite;
+        Assert.NotNull(body);
+        Assert.Same(body, npcScan.transform.Find("Scanner/ElementScannedPosition/NPC/" + own + "/ScannedBody").GetComponent<Image>().sprite);
         Assert.False(npcScan.transform.Find("ScanDetails/NPCDescription/TraitsMissing").gameObject.activeSelf);
         foreach (string trait in new[] { "Greed", "Competence", "Impatient", "Collector" })
             Assert.False(npcScan.transform.Find("ScanDetails/NPCDescription/" + trait + "Unknown").gameObject.activeSelf);

@@ -139,6 +139,7 @@ public class NPCGeneratorService
                 if (randomSellableItem == null)
                 {
                     newNpc.Type = NPCType.SELLER;
+                    isFromInventory = true;
                     newNpc.Item = ItemGeneratorService.generateNewItem(level);
                     itemPrice = newNpc.Item.FinalPrice;
                 }

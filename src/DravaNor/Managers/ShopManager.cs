@@ -189,7 +189,7 @@ public class ShopManager : MonoBehaviour
 
     public bool HasSellableItemInInventoryWithAtLeastRarity(Rarity rarity)
     {
-        return GetSellableItemsList(true).Exists(x => x.Item.FinalRarity >= rarity);
+        return GetSellableItemsList(false).Exists(x => x.Item.FinalRarity >= rarity);
     }
 
     public InventoryItem GetRandomSellableItem()

@@ -458,6 +458,7 @@ public class AdsManager : MonoBehaviour {
                 FindObjectOfType<EndDayManager>().AdNotShown();
             }
             AnalyticsService.AdNotShown(AnalyticsService.AdType.I_END_DAY, isInitialized, false, ConnectivityCheckerManager.Instance.InternetIsAvailable);
+            RequestAdMobInterstitialVideo();
         }
     }
 

@@ -113,7 +113,7 @@ public static class SaveService {
 				Debug.LogError("Trying to copy backup and load game but backup is empty");
 				return null;
 			}
-			File.Copy(GetPersistentFilePath(BACKUP_SAVEGAME_FILENAME), GetPersistentFilePath(SAVEGAME_FILENAME), true);
+			File.Copy(GetPersistentFilePath(BACKUP_SAVEGAME_FILENAME), GetPersistentFilePath(SAVEGAME_FILENAME) ?? Path.Combine(persistentDataPath, SAVEGAME_FILENAME), true);
 		}catch (Exception e) {
 			Debug.LogException (e);
 			AnalyticsService.ReportError("COPY_BACKUP", e.Message);

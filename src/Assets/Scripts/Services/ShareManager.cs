@@ -79,6 +79,7 @@ public class ShareManager : MonoBehaviour {
 		string timestamp = Utils.GetTimestamp();
 
 		SaveService.SaveScreenshot(screenShot, timestamp);
+		Destroy(screenShot);
 
 		objectToShare.AddFile(SaveService.GetScreenshotPath(timestamp), "image/png");
 		objectToShare.Share();

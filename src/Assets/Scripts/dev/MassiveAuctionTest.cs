@@ -118,7 +118,7 @@ public class MassiveAuctionTest : MonoBehaviour
                     lowestNumberOfBids = numberOfBids;
                     lowestNumberOfBidsInfo = "lowestNumberOfBids " + numberOfBids + " - startingBid " + startingBid + " - maxBid " + maxBid + " - pricePaid " + pricePayed + " - finalPrice " + item.FinalPrice + "\n";
                 }
-                else if (numberOfBids > highestNumberOfBids)
+                if (numberOfBids > highestNumberOfBids)
                 {
                     highestNumberOfBids = numberOfBids;
                     highestNumberOfBidsInfo = "highestNumberOfBids " + numberOfBids + " - startingBid " + startingBid + " - maxBid " + maxBid + " - pricePaid " + pricePayed + " - finalPrice " + item.FinalPrice + "\n";
@@ -177,7 +177,7 @@ public class MassiveAuctionTest : MonoBehaviour
 
                 if (pricePayed < minPricePaid)
                     minPricePaid = pricePayed;
-                else if (pricePayed > maxPricePaid)
+                if (pricePayed > maxPricePaid)
                     maxPricePaid = pricePayed;
 
                 int percentagePricePerItem = Mathf.CeilToInt(pricePayed * 100f / item.FinalPrice);
@@ -187,7 +187,7 @@ public class MassiveAuctionTest : MonoBehaviour
                     minimumPercentagePerItem = percentagePricePerItem;
                     minimumPercentagePerItemInfo = "minimumPercentagePerItem " + percentagePricePerItem + " - numberOfBids " + numberOfBids + " - startingBid " + startingBid + " - maxBid " + maxBid + " - pricePaid " + pricePayed + " - finalPrice " + item.FinalPrice + "\n";
                 }
-                else if (percentagePricePerItem > maximumPercentagePerItem)
+                if (percentagePricePerItem > maximumPercentagePerItem)
                 {
                     maximumPercentagePerItem = percentagePricePerItem;
                     maximumPercentagePerItemInfo = "maximumPercentagePerItem " + percentagePricePerItem + " - numberOfBids " + numberOfBids + " - startingBid " + startingBid + " - maxBid " + maxBid + " - pricePaid " + pricePayed + " - finalPrice " + item.FinalPrice + "\n";

@@ -164,8 +164,8 @@ public class GameManager : MonoBehaviour
         {
             return WinCondition.DAYS;
         }
-        // The highest level of the lite version
-        if (game.Level == PCLevel.MASTER)
+        // Master or above (a shop move can skip from Expert to Grandmaster)
+        if (game.Level >= PCLevel.MASTER)
         {
             return WinCondition.LEVEL;
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 
 using UnityEngine;
@@ -134,7 +135,7 @@ public class CSVLoader
 
             newItemContext.Id = int.Parse(csvValues[0]);
 
-            newItemContext.PriceModifier = float.Parse(csvValues[2]);
+            newItemContext.PriceModifier = float.Parse(csvValues[2], CultureInfo.InvariantCulture);
             newItemContext.Rarity = RarityMethods.getRarity(csvValues[3]);
             newItemContext.YearMin = int.Parse(csvValues[4]);
             string YearMaxString = csvValues[5];
@@ -169,7 +170,7 @@ public class CSVLoader
 
             newItemPersonality.Id = int.Parse(csvValues[0]);
 
-            newItemPersonality.PriceModifier = float.Parse(csvValues[2]);
+            newItemPersonality.PriceModifier = float.Parse(csvValues[2], CultureInfo.InvariantCulture);
             newItemPersonality.Rarity = RarityMethods.getRarity(csvValues[3]);
             newItemPersonality.YearMin = int.Parse(csvValues[4]);
             string YearMaxString = csvValues[5];
@@ -393,16 +394,18 @@ public class CSVLoader
     {
         if (Utils.IsAndroidPlatform())
         {
-            WWW reader = new WWW(filePath);
-            while (!reader.isDone) { }
-
-            if (reader.error != null)
+            using (WWW reader = new WWW(filePath))
             {
-                Debug.LogError("Error while reading file " + filePath + " (Android): " + reader.error);
-                return string.Empty;
-            }
+                while (!reader.isDone) { }
 
-            return reader.text;
+                if (reader.error != null)
+                {
+                    Debug.LogError("Error while reading file " + filePath + " (Android): " + reader.error);
+                    return string.Empty;
+                }
+
+                return reader.text;
+            }
         }
         else
         {
@@ -418,7 +421,7 @@ public class CSVLoader
 
     public static string[] getCSVFileLines(string filePath)
     {
-        return ReadFileToString(filePath).Split(CSV_LINE_DELIMITER);
+        return ReadFileToString(filePath).TrimEnd().Split(CSV_LINE_DELIMITER);
     }
 
     public static string[] getLineValues(string line)

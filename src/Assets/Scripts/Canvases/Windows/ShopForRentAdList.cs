@@ -18,8 +18,8 @@ public class ShopForRentAdList : MonoBehaviour {
     private void PopulatePage() {
         for (int i = 1; i <= TOTAL_POSITIONS; i++) {
             if (Random.value <= AD_PRESENCE_PROBABILITY) {
-                Instantiate(ShopAdPrefab);
-                GetFirstFreePosition();
+                GameObject shopAd = Instantiate(ShopAdPrefab);
+                shopAd.transform.SetParent(GetFirstFreePosition(), false);
             }
         }
     }

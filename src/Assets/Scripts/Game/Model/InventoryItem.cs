@@ -90,6 +90,6 @@ public class InventoryItem {
 	}
 
 	public override string ToString () {
-		return string.Format ("[InventoryItem: Id={0}, Item={1}, Payed={2}, EstimatedPrice={3}, EstimatedByExpert={4}, IdentifiedAsCounterfeit={5}]",id, item.ToString(), payed, estimatedPrice, estimatedByExpert, identifiedAsCounterfeit);
+		return string.Format ("[InventoryItem: Id={0}, Item={1}, Payed={2}, EstimatedPrice={3}, EstimatedByExpert={4}, IdentifiedAsCounterfeit={5}]",id, item, payed, estimatedPrice, estimatedByExpert, identifiedAsCounterfeit);
 	}
 }

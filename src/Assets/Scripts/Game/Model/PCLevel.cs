@@ -43,7 +43,7 @@ public static class PCLevelMethods {
 
 	public static PCLevel GetLevel (int fame) {
 		if (fame >= GetMinimumPointsForLevel (PCLevel.GRANDMASTER)) {
-			return PCLevel.MASTER;
+			return PCLevel.GRANDMASTER;
 		} else if (fame >= GetMinimumPointsForLevel (PCLevel.MASTER)) {
 			return PCLevel.MASTER;
 		} else if (fame >= GetMinimumPointsForLevel (PCLevel.EXPERT)) {

@@ -236,13 +236,13 @@ public class CounterOfferDisplay : MonoBehaviour
     {
         try
         {
-            if (string.IsNullOrEmpty(this.inputText.text))
+            int tmp;
+            if (!int.TryParse(this.inputText.text, out tmp))
             {
                 this.SetOfferValue(this.startingDisplayedNumber);
                 return;
             }
 
-            var tmp = int.Parse(this.inputText.text);
             int valueEntered = tmp;
 
             // se robin deve rispondere

@@ -14,7 +14,7 @@ public class InventoryEmployees : MonoBehaviour
 
     private void OnDisable()
     {
-        StopCoroutine(InventoryEmployeeUpdater());
+        StopAllCoroutines();
     }
 
     private void OnEnable()
@@ -24,7 +24,7 @@ public class InventoryEmployees : MonoBehaviour
 
     private void OnDestroy()
     {
-        StopCoroutine(InventoryEmployeeUpdater());
+        StopAllCoroutines();
     }
 
     private IEnumerator InventoryEmployeeUpdater()

@@ -15,7 +15,7 @@ public class InventorySize : MonoBehaviour
 
     private void OnDisable()
     {
-        StopCoroutine(InventorySizeUpdater());
+        StopAllCoroutines();
     }
 
     private void OnEnable()
@@ -25,7 +25,7 @@ public class InventorySize : MonoBehaviour
 
     private void OnDestroy()
     {
-        StopCoroutine(InventorySizeUpdater());
+        StopAllCoroutines();
     }
 
     private IEnumerator InventorySizeUpdater()

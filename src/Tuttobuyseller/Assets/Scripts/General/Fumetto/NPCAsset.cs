@@ -35,8 +35,8 @@ public class NPCAsset : MonoBehaviour
 
         // Same appearance folders that ScanWindowCanvas copies the sprites from
         bool female = info.Npc.Generality.Sex == Sex.F;
-        transform.Find(female ? "Appearance/Female" : "Appearance/Male").gameObject.SetActive(false);
-        string path = female ? "Appearance/Male/" : "Appearance/Female/";
+        transform.Find(female ? "Appearance/Male" : "Appearance/Female").gameObject.SetActive(false);
+        string path = female ? "Appearance/Female/" : "Appearance/Male/";
         foreach (NPCSpriteSlot slot in Enum.GetValues(typeof(NPCSpriteSlot)))
         {
             string slotName = slot.ToString().Substring(0, 1) + slot.ToString().Substring(1).ToLower();
