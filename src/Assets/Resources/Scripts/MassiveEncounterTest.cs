@@ -372,7 +372,8 @@ public class MassiveEncounterTest : MonoBehaviour
 		var myList = encounterOccurrencies.OrderByDescending(entry => entry.Value);
 
 		//print sort result
-		string debugString = "Generated " + encounterOccurrencies.Values.Sum() + " encounters!\n\n";
+		int generated = encounterOccurrencies.Values.Sum();
+		string debugString = "Generated " + generated + " encounters!\n\n";
         debugString += "--- CONDITIONS SET ---\n";
         debugString += "ValidConditionMap: ";        
 		foreach (var condition in validConditionMap.Keys)
@@ -393,7 +394,7 @@ public class MassiveEncounterTest : MonoBehaviour
             var occurrencies = entry.Value;
             var enc = allEncounterList.Find(x => x.Id == id);
             var description = enc.Description;
-			debugString += "Id " + id + " (" + description + ") occurred " + occurrencies + " times (" + TestUtils.GetPercentage(occurrencies, encounterOccurrencies.Values.Sum()) + ")\n";
+			debugString += "Id " + id + " (" + description + ") occurred " + occurrencies + " times (" + TestUtils.GetPercentage(occurrencies, generated) + ")\n";
 		}
 		
 		Debug.Log(debugString);
