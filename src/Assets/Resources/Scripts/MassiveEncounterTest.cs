@@ -52,8 +52,8 @@ public class MassiveEncounterTest : MonoBehaviour
 			}
 		}
 
-		string finalMessage = "Generated " + daysToTest + " days with " + encountersGenerated + " ("+ TestUtils.GetPercentage(encountersGenerated, daysToTest - 1) + ") encounters and " +
-		"average " + ((float)(daysToTest - 1) / (float)encountersGenerated) + " days per encounter. **IGNORING first " + 1 + " day(s) for data!**\n" + encouterGeneratedDay+"\n\n";
+		string finalMessage = "Generated " + daysToTest + " days with " + encountersGenerated + " ("+ TestUtils.GetPercentage(encountersGenerated, daysToTest - EncounterService.DAYS_WITHOUT_ENCOUNTERS) + ") encounters and " +
+		"average " + ((float)(daysToTest - EncounterService.DAYS_WITHOUT_ENCOUNTERS) / encountersGenerated) + " days per encounter. **IGNORING first " + EncounterService.DAYS_WITHOUT_ENCOUNTERS + " day(s) for data!**\n" + encouterGeneratedDay+"\n\n";
 
 		Debug.Log(finalMessage);		
 
@@ -65,7 +65,7 @@ public class MassiveEncounterTest : MonoBehaviour
 	private bool CheckEncounterProbability(int currentDay)
 	{
 		// Skip first day
-		if (currentDay <= 1)
+		if (currentDay <= EncounterService.DAYS_WITHOUT_ENCOUNTERS)
 			return false;
 
 		// Check proper day
@@ -77,7 +77,7 @@ public class MassiveEncounterTest : MonoBehaviour
 		
 		// Calculate next random encounter day
 		var daysDelta = Mathf.CeilToInt(RandomFromDistribution.RandomRangeNormalDistribution(
-			5f, 13f, RandomFromDistribution.ConfidenceLevel_e._95));
+			EncounterService.MIN_DAYS_TO_NEW_ENCOUNTER, EncounterService.MAX_DAYS_TO_NEW_ENCOUNTER, RandomFromDistribution.ConfidenceLevel_e._95));
 		nextEncounterDay = currentDay + daysDelta;
 		return false;
 	}

@@ -17,12 +17,12 @@ public class MassiveEstimateTest : MonoBehaviour
 		int startTime = System.Environment.TickCount;
 
 		//simulate the creation of a test item
-        var itemAsset = new Item();
+        var item = new Item();
         var baseItem = new BaseItem();
-        itemAsset.BaseItem = baseItem;
-        itemAsset.Authentic = true;
-        itemAsset.FinalPrice = finalPrice;
-        EstimateItem(itemAsset);
+        item.BaseItem = baseItem;
+        item.Authentic = true;
+        item.FinalPrice = finalPrice;
+        EstimateItem(item);
         
         //end
         Debug.Log("Total time in ms: " + (System.Environment.TickCount - startTime));

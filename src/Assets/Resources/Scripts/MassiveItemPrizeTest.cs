@@ -15,7 +15,7 @@ public class MassiveItemPrizeTest : MonoBehaviour
 		if (!go)
 			return;
 
-        var authenticGroupCount = 0;
+        var authenticCount = 0;
         var authenticRareCount = 0;
 		int startTime = System.Environment.TickCount;
 
@@ -24,7 +24,7 @@ public class MassiveItemPrizeTest : MonoBehaviour
         foreach (PCLevel pcLevel in System.Enum.GetValues(typeof(PCLevel)))
         {
             
-            authenticGroupCount = numberOfIterations;
+            authenticCount = numberOfIterations;
             authenticRareCount = numberOfIterations;
             var counter = 0;
             var counterfeitCount = 0;
@@ -63,7 +63,7 @@ public class MassiveItemPrizeTest : MonoBehaviour
                 if (!result.Authentic)
                 {
                     counterfeitCount++;
-                    authenticGroupCount--;
+                    authenticCount--;
                 }
                 if (!resultGroup.Authentic)
                 {
@@ -125,7 +125,7 @@ public class MassiveItemPrizeTest : MonoBehaviour
 
             string debugString = "Generated " + counter + " prizes for progressionLevel " + pcLevel.ToString() + " ("+(int)pcLevel+")!\n\n";
             debugString += "counterfeitItemCount " + counterfeitCount + " - ( " + TestUtils.GetPercentage(counterfeitCount, numberOfIterations) + " )\n";
-            debugString += "numberOfRealItem " + authenticGroupCount + "\n";
+            debugString += "numberOfRealItem " + authenticCount + "\n";
             debugString += "averageItemPrice " + TestUtils.GetAverageString(totalValue, counter) + "\n";
             debugString += "winningGamblesLevelCashToOne " + winningGamblesLevelCashToOne + " - ( " + TestUtils.GetPercentage(winningGamblesLevelCashToOne, numberOfIterations) + " )\n";
             debugString += "averageMoneyWonInGamblesLevelCashToOne " + TestUtils.GetAverageString(gamble1toOneValueInTotal, winningGamblesLevelCashToOne)	+ " \n";;
@@ -150,7 +150,7 @@ public class MassiveItemPrizeTest : MonoBehaviour
             
             string excelString = counterfeitCount+"\n";
             excelString += TestUtils.GetPercentage(counterfeitCount, numberOfIterations)+"\n";
-            excelString += authenticGroupCount+"\n";
+            excelString += authenticCount+"\n";
             excelString += TestUtils.GetAverageString(totalValue, counter)+"\n";
             excelString += winningGamblesLevelCashToOne+"\n";
             excelString += TestUtils.GetPercentage(winningGamblesLevelCashToOne, numberOfIterations)+"\n";

@@ -25,7 +25,7 @@ public class MassiveAuctionTest : MonoBehaviour
         // for each progression level
         foreach (PCLevel progressionLevel in Enum.GetValues(typeof(PCLevel)))
         {
-            if ((int)progressionLevel <= 1)
+            if (progressionLevel <= PCLevel.NOVICE)
                 continue;
 
             // STATS
