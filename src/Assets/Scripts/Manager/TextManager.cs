@@ -1278,7 +1278,7 @@ public class TextManager : MonoBehaviour {
             auctionResultDescription = ReplacePlaceholders(LocalizationService.Instance.GetTextByKey("startDayAuctionSellResultDescriptionFake")
                 , new KeyValuePair<string, string>("itemName", LocalizedItemName(auction.ItemOnAuction.Item.BaseItem.Id))
                 , new KeyValuePair<string, string>("fake", ColoredText(RED_TEXT_COLOR, LocalizationService.Instance.GetTextByKey("notebookItemJobDoneFakeWord").ToLower())));
-            auctionResultDescription += "\n\n[" + GenerateEventEffectDescription(EventEffect.CHANGE_REP, -15, 0) + "]";
+            auctionResultDescription += "\n\n[" + GenerateEventEffectDescription(EventEffect.CHANGE_REP, PCReputationMethods.REP_CHANGE_AUCTION_SELL_FAKE, 0) + "]";
         }
         return auctionResultDescription;
     }
