@@ -333,15 +333,15 @@ public class TradeService
 				positiveNegativeSign = 1;
 			}
 			
-			int offerAddition = Mathf.RoundToInt(trade.Offer * (1f + (positiveNegativeSign * modifier)));
+			int nextOffer = Mathf.RoundToInt(trade.Offer * (1f + (positiveNegativeSign * modifier)));
 			
-			if( (npc.isSeller && offerAddition > trade.Offer) || 
-			   (npc.isBuyer && offerAddition < trade.Offer) )
+			if( (npc.isSeller && nextOffer > trade.Offer) || 
+			   (npc.isBuyer && nextOffer < trade.Offer) )
 			{
-				offerAddition = trade.Offer;
+				nextOffer = trade.Offer;
 			}
 			
-			return Utils.GetPriceRoundedByIncrement(offerAddition);
+			return Utils.GetPriceRoundedByIncrement(nextOffer);
 		}
 		
 		float counterOfferAddition = 0.01f * Random.Range(0, 16);

@@ -211,10 +211,10 @@ public class DataService {
 
         using (var md5 = MD5.Create()) {
             using (var stream = File.OpenRead(SaveService.GetPersistentFilePath(DB_FILENAME))) {
-                string internalDbHash = BitConverter.ToString(md5.ComputeHash(stream)).Replace("-", string.Empty).ToLower();
-                Debug.Log("Local db hash " + internalDbHash);
+                string localDbHash = BitConverter.ToString(md5.ComputeHash(stream)).Replace("-", string.Empty).ToLower();
+                Debug.Log("Local db hash " + localDbHash);
 
-                return internalDbHash;
+                return localDbHash;
             }
         }
     }
