@@ -212,7 +212,7 @@ public class TradeService
         }
 
         // nuova offerta peggiore di quella precedente
-        float probability = (float)(trade.PcOffer - thresholdPrice)/(float)(npc.FinalPrice - thresholdPrice);
+        float probability = (float)(trade.PcOffer - thresholdPrice)/(npc.FinalPrice - thresholdPrice);
 
         return Utils.probabilityCheck(probability);
     }

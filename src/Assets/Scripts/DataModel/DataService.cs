@@ -452,7 +452,7 @@ public class DataService {
         // preparo i pesi per la scelta pesata di un evento
         List<float> weightList = new List<float>();
         foreach (DirectEvent dirEvent in queryList) {
-            weightList.Add((float)dirEvent.Frequency);
+            weightList.Add(dirEvent.Frequency);
         }
 
         int randomWeightedIndex = RandomFromDistribution.RandomChoiceFollowingDistribution(weightList);
