@@ -101,8 +101,7 @@ public class TradeService
 
 		if(npc.Type == NPCType.BUYER && !npc.Item.Authentic)
 		{
-			bool fakeIdentified = IdentifiedAsFake();
-			if (fakeIdentified)
+			if (IdentifiedAsFake())
 			{
 				trade.NoDeal = true;
 				trade.IdentifiedAsFake = true;
@@ -111,8 +110,7 @@ public class TradeService
 			}
 		}
 
-        bool counterOfferEvaluation = evaluateCounterOffer();
-        if (counterOfferEvaluation)
+        if (evaluateCounterOffer())
         {
             trade.Deal = true;
             trade.Offer = counterOffer;
@@ -122,8 +120,7 @@ public class TradeService
 
         trade.LastCall = checkLastCall();
 
-        bool noDeal = checkNoDeal();
-        if (noDeal)
+        if (checkNoDeal())
         {
             trade.NoDeal = true;
 

@@ -251,13 +251,11 @@ public class DataService {
             sex = Utils.coinToss() ? Sex.M : Sex.F;
         }
 
-        String name = FindRandomGeneralityNameBySex((Sex)sex);
-        gen.Name = name;
+        gen.Name = FindRandomGeneralityNameBySex((Sex)sex);
 
         gen.Sex = (Sex)sex;
 
-        String surname = FindRandomGeneralitySurname();
-        gen.Surname = surname;
+        gen.Surname = FindRandomGeneralitySurname();
 
         return gen;
     }
@@ -424,9 +422,7 @@ public class DataService {
     }
 
     public Article FindRandomArticle() {
-        int size = CountAllArticle();
-
-        return FindArticle(Utils.getRandomIndexForTable(size));
+        return FindArticle(Utils.getRandomIndexForTable(CountAllArticle()));
     }
     ////////////////////ARTICLE//////////////////////////////////////////////////
 

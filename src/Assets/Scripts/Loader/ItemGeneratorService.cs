@@ -78,8 +78,7 @@ public class ItemGeneratorService
         newItem.Quality = !quality.HasValue ? QualityGeneratorService.GenerateItemQuality(progressionLevel) : quality.Value;
 
         // 2. BASE ITEM
-        BaseItem baseItem = generateBaseItem(progressionLevel, minimumRarity, maximumRarity);
-        newItem.BaseItem = baseItem;
+        newItem.BaseItem = generateBaseItem(progressionLevel, minimumRarity, maximumRarity);
 
         // 3. SPECIAL FEATURE
         AssignSpecialFeature(newItem, isStartingItem, progressionLevel);
