@@ -55,7 +55,7 @@ public class EmployeeHireWindowCanvas : MonoBehaviour {
 		if(!ShopManager.Instance.EmployeePositionIsFree(employee.EmployeeType)) {
 			sfx.clip = errorSound;
 			Utils.PlayEffectAudioSource(sfx);
-			GameObject multipleEmpWindowNotAllowed = Instantiate(multipleEmpWindowPrefab) as GameObject;
+			GameObject multipleEmpWindowNotAllowed = Instantiate(multipleEmpWindowPrefab);
 			multipleEmpWindowNotAllowed.GetComponent<MultipleEmployeeNotAllowedWindowCanvas>().Initialize(employee.EmployeeType);
 		} else if(!buttonPressed) {
 			buttonPressed = true;

@@ -14,7 +14,7 @@ public class TaskWindow : MonoBehaviour {
 
 	public void Initialize(InventoryItem invItem, int cost, string empType) {
 		item = invItem;
-		taskCost = (int)cost;
+		taskCost = cost;
 		employeeType = EmployeeTypeMethods.getEmployeeType(empType);
 		employee = Utils.GetHighestLevelEmployee(ShopManager.Instance.GetTaskableEmployeeList(employeeType));
 		gameObject.GetComponent<GenericWindow>().PrintOnWindow(TextManager.JobRequested(), TextManager.JobRequestedDescription(employee, invItem.Item, taskCost), true);
