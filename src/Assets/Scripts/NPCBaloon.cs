@@ -195,78 +195,78 @@ public class NPCBaloon : MonoBehaviour
             return TextManager.Brainwash();
         }
 
-        string t = TextManager.GetLocalizedTextByKey(dialogueChoice.TextKey);
+        string choiceText = TextManager.GetLocalizedTextByKey(dialogueChoice.TextKey);
 
         if (dialogueChoice.ConditionKey == DialogueChoiceConditionKey.HAS_CHARISMA ||
             dialogueChoice.ConditionKey == DialogueChoiceConditionKey.HAS_COMPETENCE ||
             dialogueChoice.ConditionKey == DialogueChoiceConditionKey.HAS_INSIGHT ||
             dialogueChoice.ConditionKey == DialogueChoiceConditionKey.HAS_LUCK)
         {
-            t = TextManager.DialogueChoiceWithSkillCheck(dialogueChoice.ConditionKey) + t;
+            choiceText = TextManager.DialogueChoiceWithSkillCheck(dialogueChoice.ConditionKey) + choiceText;
         }
 
         if (dialogueChoice.EffectKey == DialogueChoiceEffectKey.GAIN_CASH)
         {
-            t += TextManager.DialogueChoiceWithCashChange(int.Parse(dialogueChoice.EffectValue), true);
+            choiceText += TextManager.DialogueChoiceWithCashChange(int.Parse(dialogueChoice.EffectValue), true);
         }
 
         if (dialogueChoice.EffectKey == DialogueChoiceEffectKey.LOSE_LEVEL_CASH)
         {
             int cash = Utils.GetCashByLevel(int.Parse(dialogueChoice.EffectValue), GameManager.Instance.Game.Level);
-            t += TextManager.DialogueChoiceWithCashChange(cash, false);
+            choiceText += TextManager.DialogueChoiceWithCashChange(cash, false);
         }
 
         if (dialogueChoice.EffectKey == DialogueChoiceEffectKey.GAIN_LEVEL_CASH)
         {
             int cash = Utils.GetCashByLevel(int.Parse(dialogueChoice.EffectValue), GameManager.Instance.Game.Level);
-            t += TextManager.DialogueChoiceWithCashChange(cash, true);
+            choiceText += TextManager.DialogueChoiceWithCashChange(cash, true);
         }
 
         if (dialogueChoice.EffectKey == DialogueChoiceEffectKey.LOSE_ITEM || dialogueChoice.EffectKey == DialogueChoiceEffectKey.LOSE_LOWEST_ITEMS)
         {
-            t += TextManager.DialogueChoiceWithInvChange(int.Parse(dialogueChoice.EffectValue), false);
+            choiceText += TextManager.DialogueChoiceWithInvChange(int.Parse(dialogueChoice.EffectValue), false);
         }
 
         if (dialogueChoice.EffectKey == DialogueChoiceEffectKey.WIN_ITEM || dialogueChoice.EffectKey == DialogueChoiceEffectKey.WIN_RARE_ITEM)
         {
-            t += TextManager.DialogueChoiceWithInvChange(int.Parse(dialogueChoice.EffectValue), true);
+            choiceText += TextManager.DialogueChoiceWithInvChange(int.Parse(dialogueChoice.EffectValue), true);
 
         }
 
         if (dialogueChoice.EffectKey == DialogueChoiceEffectKey.LOSE_MOST_VALUABLE_ITEM)
         {
-            t += TextManager.DialogueChoiceWithInvChange(1, false);
+            choiceText += TextManager.DialogueChoiceWithInvChange(1, false);
 
         }
 
         if (dialogueChoice.EffectKey == DialogueChoiceEffectKey.LOSE_ALL_ITEMS)
         {
-            t += TextManager.DialogueChoiceWithInvChange(GameManager.Instance.Game.Shop.InventoryList.Count, false);
+            choiceText += TextManager.DialogueChoiceWithInvChange(GameManager.Instance.Game.Shop.InventoryList.Count, false);
         }
 
         if (dialogueChoice.EffectKey == DialogueChoiceEffectKey.LOSE_FAKES_FOR_CASH)
         {
             int fakesValue = ShopManager.Instance.GetValueOfAllFakesForPolice();
-            t += TextManager.DialogueChoiceWithCashChange(fakesValue, true);
+            choiceText += TextManager.DialogueChoiceWithCashChange(fakesValue, true);
         }
 
         if (dialogueChoice.EffectKey == DialogueChoiceEffectKey.PAY_MAFIA_FOR_FAKE)
         {
             NPCAssetInfo customerInfo = NPCQueue.Instance.VisibleCustomerQueue.ElementAt(0).Info;
             int fakesPrice = ShopManager.Instance.GetPriceOfFakeFromMafia(customerInfo.Npc.Item);
-            t += TextManager.DialogueChoiceWithCashChange(fakesPrice, false);
+            choiceText += TextManager.DialogueChoiceWithCashChange(fakesPrice, false);
         }
 
         if(dialogueChoice.EffectKey == DialogueChoiceEffectKey.CHANGE_REPUTATION ||
             dialogueChoice.EffectKey == DialogueChoiceEffectKey.RESOLVE_MAFIA_BOSS_DENIAL)
         {
             int value = int.Parse(dialogueChoice.EffectValue);
-            t+= TextManager.DialogueChoiceWithRepChange(value);
+            choiceText+= TextManager.DialogueChoiceWithRepChange(value);
         }
 
 
 
-        return t;
+        return choiceText;
     }
 
     public void AlreadySold(NPC npc)
@@ -481,9 +481,9 @@ public class NPCBaloon : MonoBehaviour
         GameManager.Instance.ConsumeBrainwash();
         BrainwasherFlashEffect();
 
-        GameObject gw = Instantiate(AssetBundleManager.Instance.GetGenericWindow());
+        GameObject genericWindow = Instantiate(AssetBundleManager.Instance.GetGenericWindow());
 
-        gw.GetComponent<GenericWindow>().PrintOnWindow(TextManager.BrainwashTitle(), TextManager.BrainwashDescription(), false, false);
+        genericWindow.GetComponent<GenericWindow>().PrintOnWindow(TextManager.BrainwashTitle(), TextManager.BrainwashDescription(), false, false);
 
         TradeManager.Instance.TradeService = new TradeService(TradeManager.Instance.TradeService.Npc, TradeManager.Instance.EstimatedPrice);
 
@@ -509,25 +509,25 @@ public class NPCBaloon : MonoBehaviour
 
     public void PopBrainwashButtonForNegotiation(int position)
     {
-        GameObject go;
+        GameObject buttonAsset;
 
         switch (position)
         {
             case 0:
-                go = button0Asset;
+                buttonAsset = button0Asset;
                 break;
             case 1:
-                go = button1Asset;
+                buttonAsset = button1Asset;
                 break;
             case 2:
-                go = button2Asset;
+                buttonAsset = button2Asset;
                 break;
             default:
-                go = null;
+                buttonAsset = null;
                 break;
         }
 
-        PopButton(go, TextManager.Brainwash(), "ResetNegotiation");
+        PopButton(buttonAsset, TextManager.Brainwash(), "ResetNegotiation");
     }
 
     public void ResetAllButtons()
@@ -584,9 +584,9 @@ public class NPCBaloon : MonoBehaviour
 
     public void SetAllScanControls(bool state)
     {
-        Transform sc = GameObject.Find("ScanControls").transform;
+        Transform scanControls = GameObject.Find("ScanControls").transform;
 
-        Button[] buttons = sc.GetComponentsInChildren<Button>();
+        Button[] buttons = scanControls.GetComponentsInChildren<Button>();
 
         foreach (Button b in buttons)
         {
