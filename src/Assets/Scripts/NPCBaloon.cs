@@ -306,7 +306,7 @@ public class NPCBaloon : MonoBehaviour
         if(fakeRecognized && TradeManager.Instance.TradeService.Npc.isSeller)
         {
             PopButton(button0Asset, TextManager.HeyThisIsFake(), "ItsAFake");
-            PopButton(button1Asset, TextManager.HeyThisIsFakePolice() + TextManager.DialogueChoiceWithRepChange(10), "FakeCallPolice");
+            PopButton(button1Asset, TextManager.HeyThisIsFakePolice() + TextManager.DialogueChoiceWithRepChange(PCReputationMethods.REP_CHANGE_POLICE_COLLABORATION), "FakeCallPolice");
         } else
         {
             PopLetsDealLaterGoAwayButtons();
@@ -329,7 +329,7 @@ public class NPCBaloon : MonoBehaviour
     private void FakeCallPolice()
     {
         NPCQueue.Instance.PrintOnEndTradeWindow(TextManager.CongratsTitle(), TextManager.FakeCalledPolice(), true);
-        GameManager.Instance.ChangeReputation(10);
+        GameManager.Instance.ChangeReputation(PCReputationMethods.REP_CHANGE_POLICE_COLLABORATION);
     }
 
     public void LetsDeal()
@@ -437,7 +437,7 @@ public class NPCBaloon : MonoBehaviour
 
     private void LetsNotDealFake()
     {
-        GameManager.Instance.ChangeReputation(-10);
+        GameManager.Instance.ChangeReputation(PCReputationMethods.REP_CHANGE_SELL_FAKE_RECOGNIZED_BY_CUSTOMER);
 
         TradeManager.Instance.ExecuteNoDeal(true);
     }
