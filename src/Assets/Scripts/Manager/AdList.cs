@@ -26,16 +26,16 @@ public class AdList : MonoBehaviour
     public void Initialize()
     {
         int countedArticles = TOTAL_ARTICLE_SLOTS;
-        int numberOfPaidEmployeeArticles = ArticleGeneratorService.GetRandomNumberOfEmployeeArticles(false);
-        for (int i = 1; i <= numberOfPaidEmployeeArticles; i++)
+        int numberOfPassiveEmployeeArticles = ArticleGeneratorService.GetRandomNumberOfEmployeeArticles(false);
+        for (int i = 1; i <= numberOfPassiveEmployeeArticles; i++)
         {
             Employee employee = NPCGeneratorService.generateNewEmployee(false, GameManager.Instance.Game.Level);
             GameManager.Instance.Game.EmployeeAdList.Add(employee);
             countedArticles--;
         }
 
-        int numberOfAttentiveEmployeeArticles = ArticleGeneratorService.GetRandomNumberOfEmployeeArticles(true);
-        for (int i = 1; i <= numberOfAttentiveEmployeeArticles; i++)
+        int numberOfActiveEmployeeArticles = ArticleGeneratorService.GetRandomNumberOfEmployeeArticles(true);
+        for (int i = 1; i <= numberOfActiveEmployeeArticles; i++)
         {
             Employee employee = NPCGeneratorService.generateNewEmployee(true, GameManager.Instance.Game.Level);
             GameManager.Instance.Game.EmployeeAdList.Add(employee);
@@ -172,8 +172,8 @@ public class AdList : MonoBehaviour
         }
 
         int randomPosition = Random.Range(0, adPositionsList.Count);
-        int notRandomNumber = adPositionsList.ElementAt<int>(randomPosition);
+        int freePosition = adPositionsList.ElementAt<int>(randomPosition);
         adPositionsList.RemoveAt(randomPosition);
-        return notRandomNumber;
+        return freePosition;
     }
 }
