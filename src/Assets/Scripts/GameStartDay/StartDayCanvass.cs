@@ -58,8 +58,8 @@ public class StartDayCanvass : MonoBehaviour
 
         if (!OptionsService.IsTutorialTipHidden(TutorialTip.MAIN_GAME))
         {
-            GameObject tt = Instantiate(AssetBundleManager.Instance.GetTutorialWindow());
-            tt.GetComponent<TutorialWindowCanvas>().Initialize(TutorialTip.MAIN_GAME);
+            GameObject tutorialWindow = Instantiate(AssetBundleManager.Instance.GetTutorialWindow());
+            tutorialWindow.GetComponent<TutorialWindowCanvas>().Initialize(TutorialTip.MAIN_GAME);
         }
     }
 
