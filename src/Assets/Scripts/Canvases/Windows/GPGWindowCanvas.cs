@@ -44,7 +44,7 @@ public class GPGWindowCanvas : MonoBehaviour
             bool loggedIn = GPGManager.Instance.Authenticated;
             title.text = loggedIn ? GPGManager.Instance.UserName : TextManager.GPGWindowNotLoggedIn();
             loginLogoutLabel.text = TextManager.GPGLogin(loggedIn);
-            loginLogoutButtonObject.GetComponent<Button>().interactable = SetLoginLogoutButtonInteractable(loggedIn);
+            loginLogoutButtonObject.GetComponent<Button>().interactable = IsLoginLogoutButtonInteractable(loggedIn);
             achievementsButton.interactable = loggedIn;
             leaderboardsButton.interactable = loggedIn;
             uploadToCloudButton.interactable = GPGManager.Instance.UploadCloudButtonIsOk();
@@ -53,7 +53,7 @@ public class GPGWindowCanvas : MonoBehaviour
         }
     }
 
-    private bool SetLoginLogoutButtonInteractable(bool isLoggedIn)
+    private bool IsLoginLogoutButtonInteractable(bool isLoggedIn)
     {
         if (isLoggedIn && Utils.IsIOSPlatformOrTarget())
         {
@@ -125,13 +125,13 @@ public class GPGWindowCanvas : MonoBehaviour
         processingWindow.OkButton();
         if (isOk)
         {
-            GenericWindow restartWindow = Instantiate(completedWindow);
-            restartWindow.PrintOnWindow(TextManager.Ok(), TextManager.OperationCompleted(), false, false);
+            GenericWindow resultWindow = Instantiate(completedWindow);
+            resultWindow.PrintOnWindow(TextManager.Ok(), TextManager.OperationCompleted(), false, false);
         }
         else
         {
-            GenericWindow restartWindow = Instantiate(completedWindow);
-            restartWindow.PrintOnWindow(TextManager.Warning(), TextManager.OperationFailed(), false, false);
+            GenericWindow resultWindow = Instantiate(completedWindow);
+            resultWindow.PrintOnWindow(TextManager.Warning(), TextManager.OperationFailed(), false, false);
         }
     }
 }
