@@ -95,11 +95,11 @@ public class InventoryItemRecord : MonoBehaviour
 
             if (ShopManager.Instance.HasEmployee(EmployeeType.EXPERT))
             {
-                List<Employee> collectorList = ShopManager.Instance.GetTaskableEmployeeList(EmployeeType.EXPERT);
-                if (IsItemEstimable(collectorList, inventoryItem))
+                List<Employee> expertList = ShopManager.Instance.GetTaskableEmployeeList(EmployeeType.EXPERT);
+                if (IsItemEstimable(expertList, inventoryItem))
                 {
                     estimateButton.GetComponent<Button>().interactable = true;
-                    estimateCost = Utils.GetHighestLevelEmployee(collectorList).GetTaskCost(inventoryItem.Item);
+                    estimateCost = Utils.GetHighestLevelEmployee(expertList).GetTaskCost(inventoryItem.Item);
                 }
                 else
                 {
