@@ -171,26 +171,26 @@ public class TaccuinoWindowCanvas : MonoBehaviour
 
         if (mode == 1 && !OptionsService.IsTutorialTipHidden(TutorialTip.EMPLOYEES))
         {
-            GameObject tt = Instantiate(AssetBundleManager.Instance.GetTutorialWindow());
-            tt.GetComponent<TutorialWindowCanvas>().Initialize(TutorialTip.EMPLOYEES);
+            GameObject tutorialWindow = Instantiate(AssetBundleManager.Instance.GetTutorialWindow());
+            tutorialWindow.GetComponent<TutorialWindowCanvas>().Initialize(TutorialTip.EMPLOYEES);
         }
 
         if (mode == 2 && !OptionsService.IsTutorialTipHidden(TutorialTip.INVENTORY))
         {
-            GameObject tt = Instantiate(AssetBundleManager.Instance.GetTutorialWindow());
-            tt.GetComponent<TutorialWindowCanvas>().Initialize(TutorialTip.INVENTORY);
+            GameObject tutorialWindow = Instantiate(AssetBundleManager.Instance.GetTutorialWindow());
+            tutorialWindow.GetComponent<TutorialWindowCanvas>().Initialize(TutorialTip.INVENTORY);
         }
 
         if (mode == 3 && !OptionsService.IsTutorialTipHidden(TutorialTip.PG_DETAILS))
         {
-            GameObject tt = Instantiate(AssetBundleManager.Instance.GetTutorialWindow());
-            tt.GetComponent<TutorialWindowCanvas>().Initialize(TutorialTip.PG_DETAILS);
+            GameObject tutorialWindow = Instantiate(AssetBundleManager.Instance.GetTutorialWindow());
+            tutorialWindow.GetComponent<TutorialWindowCanvas>().Initialize(TutorialTip.PG_DETAILS);
         }
 
         if (mode == 4 && !OptionsService.IsTutorialTipHidden(TutorialTip.EVENTS))
         {
-            GameObject tt = Instantiate(AssetBundleManager.Instance.GetTutorialWindow());
-            tt.GetComponent<TutorialWindowCanvas>().Initialize(TutorialTip.EVENTS);
+            GameObject tutorialWindow = Instantiate(AssetBundleManager.Instance.GetTutorialWindow());
+            tutorialWindow.GetComponent<TutorialWindowCanvas>().Initialize(TutorialTip.EVENTS);
         }
     }
 
