@@ -142,19 +142,19 @@ public class TaccuinoWindowCanvas : MonoBehaviour
         {
             // Employees
             case 1:
-                pageTotal = Mathf.Max(Mathf.CeilToInt((float)ShopManager.Instance.TotalEmployeeList().Count / (float)ITEMS_PER_PAGE), page);
+                pageTotal = Mathf.Max(Mathf.CeilToInt((float)ShopManager.Instance.TotalEmployeeList().Count / ITEMS_PER_PAGE), page);
                 break;
             // Inventory items
             case 2:
-                pageTotal = Mathf.Max(Mathf.CeilToInt((float)GameManager.Instance.Game.Shop.InventoryList.Count / (float)ITEMS_PER_PAGE), page);
+                pageTotal = Mathf.Max(Mathf.CeilToInt((float)GameManager.Instance.Game.Shop.InventoryList.Count / ITEMS_PER_PAGE), page);
                 break;
             // PC Details
             case 3:
-                pageTotal = 1 + Mathf.Max(Mathf.CeilToInt((float)GameManager.Instance.Game.GetVisibleEncounterOutcomeListCount() / (float)(ITEMS_PER_PAGE * PCStory.STORIES_PER_PAGE)), page);
+                pageTotal = 1 + Mathf.Max(Mathf.CeilToInt((float)GameManager.Instance.Game.GetVisibleEncounterOutcomeListCount() / (ITEMS_PER_PAGE * PCStory.STORIES_PER_PAGE)), page);
                 break;
             // Events
             case 4:
-                pageTotal = 1 + (GameManager.Instance.Game.DirectEventList.Count > EventsWorldDetails.EVENTS_PER_PAGE ? Mathf.Max(Mathf.CeilToInt((float)(GameManager.Instance.Game.DirectEventList.Count - EventsWorldDetails.EVENTS_PER_PAGE) / (float)(ITEMS_PER_PAGE * EventsWorldDetails.EVENTS_PER_PAGE)), page) : 0);
+                pageTotal = 1 + (GameManager.Instance.Game.DirectEventList.Count > EventsWorldDetails.EVENTS_PER_PAGE ? Mathf.Max(Mathf.CeilToInt((float)(GameManager.Instance.Game.DirectEventList.Count - EventsWorldDetails.EVENTS_PER_PAGE) / (ITEMS_PER_PAGE * EventsWorldDetails.EVENTS_PER_PAGE)), page) : 0);
                 break;
             default:
                 pageTotal = 1;
