@@ -219,8 +219,7 @@ public class CounterOfferDisplay : MonoBehaviour
                 return;
             }
 
-            var tmp = int.Parse(this.inputText.text);
-            int price = tmp;
+            int price = int.Parse(this.inputText.text);
             this.displayText.text = Utils.GetLocalizedStringForNumber(price);
         }
         catch (Exception e)
@@ -236,14 +235,12 @@ public class CounterOfferDisplay : MonoBehaviour
     {
         try
         {
-            int tmp;
-            if (!int.TryParse(this.inputText.text, out tmp))
+            int valueEntered;
+            if (!int.TryParse(this.inputText.text, out valueEntered))
             {
                 this.SetOfferValue(this.startingDisplayedNumber);
                 return;
             }
-
-            int valueEntered = tmp;
 
             // se robin deve rispondere
             bool precautionsTowardsRobin = NPCQueue.Instance.VisibleCustomerQueue.ElementAt(0).Info.Npc.Type == NPCType.SELLER ? false : true;
