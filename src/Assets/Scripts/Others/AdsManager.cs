@@ -280,7 +280,7 @@ public class AdsManager : MonoBehaviour {
 
         if (adMobInterstitialVideo != null) {
             adMobInterstitialVideo.OnAdClosed -= HandleAdMobInterstitialClosedForRentShop;
-            adMobInterstitialVideo.OnAdClosed -= HandleAdMobInterstitialClosedForEndWeek;
+            adMobInterstitialVideo.OnAdClosed -= HandleAdMobInterstitialClosedForEndDay;
             adMobInterstitialVideo.Destroy();
         }
 
@@ -447,7 +447,7 @@ public class AdsManager : MonoBehaviour {
         }
 
         if (AdMobAdIsReady(isInterstitial: true)) {
-            adMobInterstitialVideo.OnAdClosed += HandleAdMobInterstitialClosedForEndWeek;
+            adMobInterstitialVideo.OnAdClosed += HandleAdMobInterstitialClosedForEndDay;
             adMobInterstitialVideo.Show();
         } else {
             // Skip ad if there is connection
@@ -462,7 +462,7 @@ public class AdsManager : MonoBehaviour {
         }
     }
 
-    public void HandleAdMobInterstitialClosedForEndWeek(object sender, System.EventArgs args) {
+    public void HandleAdMobInterstitialClosedForEndDay(object sender, System.EventArgs args) {
         AnalyticsService.AdShown(AnalyticsService.AdType.I_END_DAY);
         interstitialEndDayShown = true;
         RequestAdMobInterstitialVideo();
