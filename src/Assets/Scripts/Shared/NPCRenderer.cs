@@ -588,8 +588,8 @@ public class NPCRenderer : MonoBehaviour
         slotList.Remove(NPCSpriteSlot.BODY);
         if (impatient)
         {
-            npc.ModelPositions[4] = NPCModel.IMPAZIENTE;
-            npc.SpritePositions[4] = this.GetSpritePosition(npc.Generality.Sex, NPCSpriteSlot.EYES, NPCModel.IMPAZIENTE);
+            npc.ModelPositions[(int)NPCSpriteSlot.EYES] = NPCModel.IMPAZIENTE;
+            npc.SpritePositions[(int)NPCSpriteSlot.EYES] = this.GetSpritePosition(npc.Generality.Sex, NPCSpriteSlot.EYES, NPCModel.IMPAZIENTE);
             this.slotList.Remove(NPCSpriteSlot.EYES);
             impatient = false;
         }
