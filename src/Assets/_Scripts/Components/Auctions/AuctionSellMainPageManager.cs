@@ -43,7 +43,7 @@ public class AuctionSellMainPageManager : MonoBehaviour
             throw new UnityException("Initializing AuctionSell with 0 items!");
         }
 
-        pageTotal = Mathf.CeilToInt((float)sellableItemsList.Count / (float)VISIBLE_ITEMS_PER_PAGE);
+        pageTotal = Mathf.CeilToInt((float)sellableItemsList.Count / VISIBLE_ITEMS_PER_PAGE);
         PopulateMainPage();
 
         nextItemsButton.GetComponent<Button>().interactable = currentPage != pageTotal;
