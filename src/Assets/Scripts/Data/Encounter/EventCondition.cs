@@ -9,10 +9,10 @@ public enum EventCondition {
 
 public static class EventConditionMethods {
     
-    public static EventCondition getEventCondition(string effectString) {
+    public static EventCondition getEventCondition(string conditionString) {
         try {
-            if (!String.IsNullOrEmpty(effectString)) {
-                return (EventCondition) Enum.Parse(typeof(EventCondition), effectString);
+            if (!String.IsNullOrEmpty(conditionString)) {
+                return (EventCondition) Enum.Parse(typeof(EventCondition), conditionString);
             }
         } catch (Exception ex) {
             Debug.LogError("Cannot parse EventEffect " + ex.Message);
