@@ -288,7 +288,7 @@ public class Game
 
     public void Earn(int amount)
     {
-        if (((long)this.cash) + ((long)amount) < int.MaxValue) {
+        if (((long)this.cash) + amount < int.MaxValue) {
             this.cash += amount;
         }
         else {

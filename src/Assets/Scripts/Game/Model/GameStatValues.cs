@@ -46,19 +46,19 @@ public class GameStatValues {
 
 
 	public void Increase (int value) {
-		if (((long)dailyTotal + (long)value) < (long)int.MaxValue) {
+		if (((long)dailyTotal + value) < int.MaxValue) {
 			dailyTotal += value;
 		} else {
 			Debug.LogError("Capping dailyTotal stat to int.MaxValue!");
 			dailyTotal = int.MaxValue;
 		}
-		if (((long)weeklyTotal + (long)value) < (long)int.MaxValue) {
+		if (((long)weeklyTotal + value) < int.MaxValue) {
 			weeklyTotal += value;
 		} else {
 			Debug.LogError("Capping weeklyTotal stat to int.MaxValue!");
 			weeklyTotal = int.MaxValue;
 		}
-		if (((long)gameTotal + (long)value) < (long)int.MaxValue) {
+		if (((long)gameTotal + value) < int.MaxValue) {
 			gameTotal += value;
 		} else {
 			Debug.LogError("Capping gameTotal stat to int.MaxValue!");
