@@ -186,7 +186,7 @@ public class Item {
 		
 		int validityRange = baseItem.YearMax - dating + 1;
 		int totalRange = baseItem.YearMax - baseItem.YearMin + 1;
-		int rarityOrdinal = Mathf.CeilToInt ((validityRange) * 4f / totalRange);
+		int rarityOrdinal = Mathf.CeilToInt ((validityRange) * (float)ItemGeneratorService.NUMBER_OF_YEAR_SLOTS / totalRange);
 		
 		if (rarityOrdinal == 1) {
 			return Rarity.COMMON;
