@@ -149,9 +149,9 @@ public class ArticleGeneratorService
         List<RewardEvent> rewardEventList = new List<RewardEvent>();
         float levelMultiplier = Utils.GetFreeGiftCashMultiplierByLevel(level);
 
-        foreach (RewardEventTier val in System.Enum.GetValues(typeof(RewardEventTier)))
+        foreach (RewardEventTier rewardEventTier in System.Enum.GetValues(typeof(RewardEventTier)))
         {
-            switch (val)
+            switch (rewardEventTier)
             {
                 case RewardEventTier.CASH_1:
                 case RewardEventTier.CASH_2:
@@ -159,14 +159,14 @@ public class ArticleGeneratorService
                 case RewardEventTier.CASH_4:
                     RewardEvent rewardEvent = new RewardEvent();
                     rewardEvent.Effect = EventEffect.WIN_CASH;
-                    int effectMin = Mathf.RoundToInt(GetCashThresholdForRewardEventTier(val, true) * levelMultiplier);
-                    int effectMax = Mathf.RoundToInt(GetCashThresholdForRewardEventTier(val, false) * levelMultiplier) + 1;
+                    int effectMin = Mathf.RoundToInt(GetCashThresholdForRewardEventTier(rewardEventTier, true) * levelMultiplier);
+                    int effectMax = Mathf.RoundToInt(GetCashThresholdForRewardEventTier(rewardEventTier, false) * levelMultiplier) + 1;
                     rewardEvent.EffectValue = UnityEngine.Random.Range(effectMin, effectMax);
                     rewardEventList.Add(rewardEvent);
-                    frequencies.Add(GetFrequencyForRewardEventTier(val));
+                    frequencies.Add(GetFrequencyForRewardEventTier(rewardEventTier));
                 break;
                 default:
-                    throw new UnityException("Reward event not present in GenerateRewardFromTiers: " + val);
+                    throw new UnityException("Reward event not present in GenerateRewardFromTiers: " + rewardEventTier);
             }
         }
 

@@ -152,12 +152,12 @@ public class DirectEventService
             //loops consuming items as long there are some remaining
             for (int i = 0; i < value; i++)
             {
-                List<InventoryItem> possibleAuthenticItemList = ShopManager.Instance.GetSellableItemsList(true).FindAll(x => x.Item.FinalRarity >= Rarity.RARE);
-                if (possibleAuthenticItemList.Count == 0)
+                List<InventoryItem> possibleRareItemList = ShopManager.Instance.GetSellableItemsList(true).FindAll(x => x.Item.FinalRarity >= Rarity.RARE);
+                if (possibleRareItemList.Count == 0)
                 {
                     break;
                 }
-                InventoryItem randomItem = possibleAuthenticItemList.ElementAt(Utils.getRandomIndexForList(possibleAuthenticItemList.Count));
+                InventoryItem randomItem = possibleRareItemList.ElementAt(Utils.getRandomIndexForList(possibleRareItemList.Count));
                 effectValue += (i != 0 ? ", " : string.Empty) + TextManager.LocalizedItemName(randomItem.Item.BaseItem.Id);
                 ShopManager.Instance.RemoveItem(randomItem);
             }

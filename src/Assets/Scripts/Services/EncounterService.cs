@@ -75,8 +75,8 @@ public class EncounterService{
 		}
 
 		var frequencyList = new List<float>();
-		foreach(var encounter_i in validEncounterList) {
-			frequencyList.Add((float) encounter_i.Frequency);
+		foreach(var validEncounter in validEncounterList) {
+			frequencyList.Add((float) validEncounter.Frequency);
 		}
 
 		var selectedEncounterIndex = RandomFromDistribution.RandomChoiceFollowingDistribution(frequencyList);

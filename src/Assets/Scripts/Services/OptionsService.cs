@@ -102,8 +102,8 @@ public static class OptionsService
             {
                 throw new UnityException("AnalyticsConsent cannot be set to null");
             }
-            int v = value.Value ? 1 : 0;
-            PlayerPrefs.SetInt(ANALYTICS_CONSENT, v);
+            int valueInt = value.Value ? 1 : 0;
+            PlayerPrefs.SetInt(ANALYTICS_CONSENT, valueInt);
         }
     }
 
