@@ -76,7 +76,7 @@ public class EncounterService{
 
 		var frequencyList = new List<float>();
 		foreach(var validEncounter in validEncounterList) {
-			frequencyList.Add((float) validEncounter.Frequency);
+			frequencyList.Add(validEncounter.Frequency);
 		}
 
 		var selectedEncounterIndex = RandomFromDistribution.RandomChoiceFollowingDistribution(frequencyList);
@@ -99,7 +99,7 @@ public class EncounterService{
 
 		var frequencyList = new List<float>();
 		foreach(var encounter in availableEncounterList) {
-			frequencyList.Add((float) encounter.Frequency);
+			frequencyList.Add(encounter.Frequency);
 		}
 
 		var selectedEncounterIndex = RandomFromDistribution.RandomChoiceFollowingDistribution(frequencyList);

@@ -45,7 +45,7 @@ public class ShareManager : MonoBehaviour {
 		objectToShare.SetTitle(TextManager.ShareThisGame());
 		objectToShare.SetText(TextManager.ShareText(shareType));
 	
-		float windowAspectRatio = (float)Screen.width / (float)Screen.height;
+		float windowAspectRatio = (float)Screen.width / Screen.height;
 
 		int offsetX = 0;
 		int offsetY = 0;
