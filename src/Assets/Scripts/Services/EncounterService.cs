@@ -80,8 +80,7 @@ public class EncounterService{
 		}
 
 		var selectedEncounterIndex = RandomFromDistribution.RandomChoiceFollowingDistribution(frequencyList);
-		var selectedEncounter = validEncounterList.ElementAt(selectedEncounterIndex);
-		return selectedEncounter;
+		return validEncounterList.ElementAt(selectedEncounterIndex);
 	}
 
 	private static Encounter FindHasPriorityEncounter() {
@@ -103,8 +102,7 @@ public class EncounterService{
 		}
 
 		var selectedEncounterIndex = RandomFromDistribution.RandomChoiceFollowingDistribution(frequencyList);
-		var selectedEncounter = availableEncounterList.ElementAt(selectedEncounterIndex);
-		return selectedEncounter;
+		return availableEncounterList.ElementAt(selectedEncounterIndex);
 	}
 
 	private static Boolean IsValidEncounter(Encounter encounter) {
