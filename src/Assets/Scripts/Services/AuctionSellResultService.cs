@@ -30,7 +30,7 @@ public class AuctionSellResultService
         else
         {
             eventEffect = EventEffect.CHANGE_REP;
-            value = -15;
+            value = PCReputationMethods.REP_CHANGE_AUCTION_SELL_FAKE;
             windowAudioType = WindowAudioType.NEGATIVE_EVENT;
         }
         DirectEventService.ResolveEventEffect(eventEffect, value);

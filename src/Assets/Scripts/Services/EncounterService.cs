@@ -17,7 +17,7 @@ public class EncounterService{
 			return true;
 		}
 
-		if (currentDay <= 1) {
+		if (currentDay <= DAYS_WITHOUT_ENCOUNTERS) {
 			return false;
 		}
 

@@ -87,7 +87,7 @@ public static class OptionsService
         get
         {
             int intValue = PlayerPrefs.GetInt(ANALYTICS_CONSENT, DEFAULT_ANALYTICS_CONSENT);
-            if (intValue == -1)
+            if (intValue == DEFAULT_ANALYTICS_CONSENT)
             {
                 return null;
             }
