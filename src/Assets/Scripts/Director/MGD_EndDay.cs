@@ -9,7 +9,7 @@ public class MGD_EndDay : StateMachineBehaviour {
     Resources.UnloadUnusedAssets();
     EndDayManager.Instance.Initialize();
     if (!OptionsService.IsTutorialTipHidden(TutorialTip.END_DAY)) {
-      GameObject go = (GameObject) Instantiate(AssetBundleManager.Instance.GetTutorialWindow());
+      GameObject go = Instantiate(AssetBundleManager.Instance.GetTutorialWindow());
       go.GetComponent<TutorialWindowCanvas>().Initialize(TutorialTip.END_DAY, true);
     } else if (Utils.IsMobilePlatformOrTarget() && !OptionsService.RateUsDisplayed && GameManager.Instance.Game.Day % RATE_US_DAYS == 0) {
       Instantiate(AssetBundleManager.Instance.GetRateUsWindow());

@@ -6,7 +6,7 @@ public class MGD_StartDay : StateMachineBehaviour {
     StartDayManager.Instance.Initialize(animator.GetBool("Load"));
     FindObjectOfType<StartDayCanvass>().Initialize();
     if (!OptionsService.IsTutorialTipHidden(TutorialTip.START_DAY)) {
-      GameObject go = (GameObject) Instantiate(AssetBundleManager.Instance.GetTutorialWindow());
+      GameObject go = Instantiate(AssetBundleManager.Instance.GetTutorialWindow());
       go.GetComponent<TutorialWindowCanvas>().Initialize(TutorialTip.START_DAY, true);
     }
   }

@@ -102,7 +102,7 @@ public class Shop
 
     public int WeeklyCosts()
     {
-        return (int)(WeeklyShopCosts() + WeeklyEmployeeCosts());
+        return WeeklyShopCosts() + WeeklyEmployeeCosts();
     }
 
     public int WeeklyShopCosts()
