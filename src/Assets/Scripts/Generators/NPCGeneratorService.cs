@@ -25,23 +25,23 @@ public class NPCGeneratorService
 
     public static Employee generateNewEmployee(bool active, PCLevel pcLevel, EmployeeType? forceEmployeeType = null)
     {
-        Employee e = new Employee();
+        Employee employee = new Employee();
 
-        e.Generality = generateGenerality(Sex.M);
+        employee.Generality = generateGenerality(Sex.M);
 
         if (!forceEmployeeType.HasValue)
         {
-            e.EmployeeType = GetRandomEmployeeType(active);
+            employee.EmployeeType = GetRandomEmployeeType(active);
         }
         else
         {
-            e.EmployeeType = forceEmployeeType.Value;
+            employee.EmployeeType = forceEmployeeType.Value;
         }
 
-        e.Level = GenerateEmployeeLevel(pcLevel);
-        e.Cost = e.GetFinalCost();
+        employee.Level = GenerateEmployeeLevel(pcLevel);
+        employee.Cost = employee.GetFinalCost();
 
-        return e;
+        return employee;
     }
 
     private static int GenerateEmployeeLevel(PCLevel pcLevel)

@@ -133,9 +133,9 @@ public class Shop
         }
 
         string employeesString = string.Empty;
-        foreach (Employee item in passiveEmployees)
+        foreach (Employee employee in passiveEmployees)
         {
-            employeesString += item.ToString() + "||";
+            employeesString += employee.ToString() + "||";
         }
 
         return string.Format("[Shop: BaseShop={0}, Inventory={1}, Employees={2}]",
