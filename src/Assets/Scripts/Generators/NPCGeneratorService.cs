@@ -121,7 +121,7 @@ public class NPCGeneratorService
         newNpc.Collector = generateNPCTrait();
 
 
-        bool isFromInventory = true;
+        bool pricedAsSeller = true;
 
         int itemPrice = 0;
 
@@ -134,12 +134,12 @@ public class NPCGeneratorService
             }
             else
             {
-                isFromInventory = false;
+                pricedAsSeller = false;
                 InventoryItem randomSellableItem = ShopManager.Instance.GetRandomSellableItem();
                 if (randomSellableItem == null)
                 {
                     newNpc.Type = NPCType.SELLER;
-                    isFromInventory = true;
+                    pricedAsSeller = true;
                     newNpc.Item = ItemGeneratorService.generateNewItem(level);
                     itemPrice = newNpc.Item.FinalPrice;
                 }
@@ -157,8 +157,8 @@ public class NPCGeneratorService
             itemPrice = newNpc.Item.FinalPrice;
         }
 
-        newNpc.EstimatedPrice = CalculateEstimatedPrice(isFromInventory, itemPrice, newNpc.Greed, newNpc.Competence);
-        newNpc.FinalPrice = CalculateFinalPrice(isFromInventory, newNpc.EstimatedPrice, newNpc.Collector);
+        newNpc.EstimatedPrice = CalculateEstimatedPrice(pricedAsSeller, itemPrice, newNpc.Greed, newNpc.Competence);
+        newNpc.FinalPrice = CalculateFinalPrice(pricedAsSeller, newNpc.EstimatedPrice, newNpc.Collector);
 
 
         return newNpc;
@@ -226,13 +226,13 @@ public class NPCGeneratorService
 
     private static NPCType generateNPCType()
     {
-        float chanceToBeSeller = ShopManager.Instance.GetPercentageOfInventorySellableItems();
-        if (chanceToBeSeller != 0)
+        float chanceToBeBuyer = ShopManager.Instance.GetPercentageOfInventorySellableItems();
+        if (chanceToBeBuyer != 0)
         {
             float perturbation = 0.05f * Random.Range(-4, 5);
-            chanceToBeSeller += perturbation;
+            chanceToBeBuyer += perturbation;
         }
-        float limitedChance = Mathf.Min(chanceToBeSeller, MAXIMUM_BUYER_PERCENTAGE);
+        float limitedChance = Mathf.Min(chanceToBeBuyer, MAXIMUM_BUYER_PERCENTAGE);
         if (Utils.probabilityCheck(limitedChance))
         {
             return NPCType.BUYER;
@@ -267,10 +267,10 @@ public class NPCGeneratorService
 
     public static int CalculateFinalPrice(bool isSeller, int estimatedPrice, bool collector)
     {
-        float percentageCompetence = SELL_PRICE_MODIFIER;
+        float percentageSellOrBuy = SELL_PRICE_MODIFIER;
         if (!isSeller)
         {
-            percentageCompetence = BUY_PRICE_MODIFIER;
+            percentageSellOrBuy = BUY_PRICE_MODIFIER;
         }
 
         float percentageCollector = 0f;
@@ -279,7 +279,7 @@ public class NPCGeneratorService
             percentageCollector = COLLECTOR_MODIFIER;
         }
 
-        int finalPrice = Mathf.RoundToInt(estimatedPrice * (1 + percentageCollector + percentageCompetence));
+        int finalPrice = Mathf.RoundToInt(estimatedPrice * (1 + percentageCollector + percentageSellOrBuy));
         return Utils.GetPriceRoundedByIncrement(finalPrice);
     }
 
@@ -324,12 +324,12 @@ public class NPCGeneratorService
 
     public static int GenerateCustomersQueueLength(int maxQueueSize, List<InventoryItem> inventoryList, float luckModifier, float directEventQueueModifier)
     {
-        float minimumQueue = BASE_QUEUE_PERCENTAGE;
-        minimumQueue += GetCustomerBonusByRarity(inventoryList);
-        minimumQueue += luckModifier;
+        float queuePercentage = BASE_QUEUE_PERCENTAGE;
+        queuePercentage += GetCustomerBonusByRarity(inventoryList);
+        queuePercentage += luckModifier;
 
         int minValue = 1;
-        int maxValue = Mathf.CeilToInt(maxQueueSize * minimumQueue);
+        int maxValue = Mathf.CeilToInt(maxQueueSize * queuePercentage);
         maxValue += Mathf.RoundToInt(maxValue * directEventQueueModifier);
 
         if (maxValue > maxQueueSize)
