@@ -16,7 +16,6 @@ public class AuctionSell
         set { itemOnAuction = value; }
     }
 
-    // "Acution": spelled so at every call site
     public int ItemOnAcutionSellingPrice
     {
         get { return itemOnAcutionSellingPrice; }
