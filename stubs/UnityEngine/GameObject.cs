@@ -34,9 +34,9 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             if (activeSelfField == value) return;
-            bool was = activeInHierarchy;
+            bool wasActive = activeInHierarchy;
             activeSelfField = value;
-            if (was != activeInHierarchy) Engine.HierarchyActiveChanged(this, !was);
+            if (wasActive != activeInHierarchy) Engine.HierarchyActiveChanged(this, !wasActive);
         }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
