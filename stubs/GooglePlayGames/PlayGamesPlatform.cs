@@ -126,8 +126,8 @@ namespace GooglePlayGames
 
         public void ShowAchievementsUI()
         {
-            foreach (Achievement a in Load().Achievements.Values)
-                Console.WriteLine("[PlayGames] achievement " + a.Id + (a.IsUnlocked ? " unlocked" : " steps " + a.CurrentSteps + "/" + a.TotalSteps));
+            foreach (Achievement achievement in Load().Achievements.Values)
+                Console.WriteLine("[PlayGames] achievement " + achievement.Id + (achievement.IsUnlocked ? " unlocked" : " steps " + achievement.CurrentSteps + "/" + achievement.TotalSteps));
         }
 
         public void ShowLeaderboardUI()
