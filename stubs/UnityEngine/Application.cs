@@ -1,14 +1,14 @@
-// Stand-in for UnityEngine.Application (+ LogCallback): paths, platform and flags come from Settings.
+// Stand-in for UnityEngine.Application: paths, platform and flags come from Settings.
 using System;
 using System.IO;
 using System.Net.NetworkInformation;
 
 namespace UnityEngine
 {
-    public delegate void LogCallback(string condition, string stackTrace, LogType type);
-
     public static class Application
     {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
         public static event LogCallback logMessageReceived;
 
         /// <summary>Raised at the frame after Quit(): the host ends its loop on it.</summary>

@@ -110,7 +110,7 @@ public class DataTests
         GameHost.Boot();
         List<string> errors = new List<string>();
         bool ran = false;
-        LogCallback listener = (message, stackTrace, type) =>
+        Application.LogCallback listener = (message, stackTrace, type) =>
         {
             if (type == LogType.Error || type == LogType.Exception) errors.Add(message);
             ran |= message.StartsWith("Total time in ms");

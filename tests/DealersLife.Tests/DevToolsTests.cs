@@ -12,7 +12,7 @@ public class DevToolsTests
     {
         GameHost.Boot();
         List<string> logs = new List<string>();
-        LogCallback capture = (text, stack, type) => logs.Add(type + " " + text);
+        Application.LogCallback capture = (text, stack, type) => logs.Add(type + " " + text);
         Application.logMessageReceived += capture;
         try
         {
